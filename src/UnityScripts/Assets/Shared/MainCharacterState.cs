@@ -1,0 +1,15 @@
+public enum MainCharState
+{
+	Idle,
+	Turning,
+	Walking,
+	Punching,
+	PickingUp,
+	Throwing,
+	CarryingIdle,
+	CarryingWalk,
+	CarryingTurn,
+	GettingZapped,
+	PickupFail,
+	Suspended
+}
