@@ -380,7 +380,7 @@ public class InteractionSystem : MonoBehaviour {
 			Instantiate(hitEffects[ScoreSystem.RageLevelNumber], MainCharAnimations.RightHand.transform.position, Quaternion.LookRotation(Camera.main.transform.forward, Vector3.up));
 			Instantiate(hitEffects[ScoreSystem.RageLevelNumber], MainCharAnimations.RightHand.transform.position, Quaternion.identity);
 
-			SoundManager.PlayRandomSound(impactSounds[ScoreSystem.RageLevelNumber], basePoint);
+			SoundManager.PlayRandomSound(impactSounds[ScoreSystem.RageLevelNumber], basePoint, null);
 		}
 	}
 	

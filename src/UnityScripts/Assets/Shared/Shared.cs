@@ -19,7 +19,8 @@ public enum WeightGroup
 {
 	Light,
 	Medium,
-	Heavy
+	Heavy,
+	None
 }
 
 public enum AdrenalineLevel
