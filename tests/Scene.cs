@@ -95,8 +95,39 @@ static class Scene
             interaction.hitEffects[i] = Engine.Prefab(Add<EndEffectByTime>("Hit Effect " + i)).transform;
         interaction.impactSounds = Groups("impact", 3);
 
-        var cabinet = Item("Filing Cabinet", WeightGroup.Medium, new Vector3(0.3f, 1, 1), 100, 200);
+        var cabinet = Item("Filing Cabinet", WeightGroup.Medium, new Vector3(0.9f, 1, 0.8f), 100, 200);
         cabinet.damagedModelParts = new[] { Add<Transform>("Dented Cabinet", cabinet.transform).gameObject };
+    }
+
+    // Beside the Fight: a light stapler in pick-up reach and a monitor further ahead
+    public static void Throwing()
+    {
+        Fight();
+        Item("Stapler", WeightGroup.Light, new Vector3(-0.5f, 1, 1.2f), 10, 20).rigidbody.mass = 3;
+        Item("Monitor", WeightGroup.Medium, new Vector3(0.2f, 1.1f, 4), 100, 200).rigidbody.mass = 5;
+    }
+
+    public static SphereZapper Zapper(Vector3 position)
+    {
+        var zapper = Add<SphereZapper>("Zapper");
+        zapper.transform.position = position;
+        zapper.innerSphere = Add<Transform>("Inner Sphere", zapper.transform);
+        zapper.innerSphere2 = Add<Transform>("Inner Sphere 2", zapper.transform);
+        zapper.innerSphere3 = Add<Transform>("Inner Sphere 3", zapper.transform);
+        var trigger = zapper.gameObject.AddComponent<Collider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2, 2, 2);
+        return zapper;
+    }
+
+    public static PowerUpSpawner PowerUps()
+    {
+        var spawner = Add<PowerUpSpawner>("PowerUpSpawner");
+        spawner.initialPowerUp = Add<PowerUp>("PowerUp");
+        spawner.initialPowerUp.model = Add<Transform>("PowerUp Model", spawner.initialPowerUp.transform).gameObject;
+        spawner.initialPowerUp.gameObject.AddComponent<Rigidbody>();
+        spawner.initialPowerUp.gameObject.AddComponent<Collider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+        return spawner;
     }
 
     public static DynamicItem Item(string name, WeightGroup weight, Vector3 position, params int[] pointsPerHP)

@@ -6,14 +6,25 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 angularVelocity;
         public float mass = 1f;
         public bool isKinematic;
         public bool detectCollisions = true;
+        Vector3 currentVelocity;
+        bool sleeping;
 
-        public void Sleep() { }
+        // Setting the velocity or adding a force wakes a sleeping body
+        public Vector3 velocity
+        {
+            get { return currentVelocity; }
+            set { currentVelocity = value; sleeping = false; }
+        }
+
+        public void Sleep() { sleeping = true; }
 
         public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
+
+        internal bool Moving { get { return !isKinematic && !sleeping; } }
 
         // The point of the body's colliders' box nearest to the given one
         public Vector3 ClosestPointOnBounds(Vector3 position)
@@ -87,8 +98,98 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        internal static void Reset() { ignored.Clear(); }
+        internal static void Reset()
+        {
+            ignored.Clear();
+            touching.Clear();
+        }
 
-        internal static void Simulate() { }
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        // One step: bodies move by their velocity, then overlapping boxes are told of their contacts
+        internal static void Simulate()
+        {
+            foreach (Rigidbody body in Engine.Live<Rigidbody>())
+                if (body.gameObject.active && body.Moving)
+                    body.transform.position += body.velocity * Time.deltaTime;
+
+            List<Collider> colliders = Engine.Live<Collider>().FindAll(c => c.gameObject.active);
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                    if (InContact(colliders[i], colliders[j]))
+                        now.Add((colliders[i], colliders[j]));
+
+            foreach (var pair in now)
+            {
+                bool begins = !touching.Contains(pair);
+                if (pair.Item1.isTrigger || pair.Item2.isTrigger)
+                {
+                    Engine.SendToObject(pair.Item1.gameObject, begins ? "OnTriggerEnter" : "OnTriggerStay", pair.Item2);
+                    Engine.SendToObject(pair.Item2.gameObject, begins ? "OnTriggerEnter" : "OnTriggerStay", pair.Item1);
+                }
+                else if (Moves(pair.Item1) || Moves(pair.Item2))
+                {
+                    Collide(pair.Item1, pair.Item2, begins);
+                    Collide(pair.Item2, pair.Item1, begins);
+                    if (begins)
+                        foreach (Rigidbody body in new[] { Body(pair.Item1), Body(pair.Item2) })
+                            if (body != null && body.Moving)
+                                body.velocity = body.angularVelocity = Vector3.zero;
+                }
+            }
+            foreach (var pair in touching)
+                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                {
+                    Engine.SendToObject(pair.Item1.gameObject, "OnTriggerExit", pair.Item2);
+                    Engine.SendToObject(pair.Item2.gameObject, "OnTriggerExit", pair.Item1);
+                }
+            touching = now;
+        }
+
+        static bool InContact(Collider a, Collider b)
+        {
+            Rigidbody bodyA = Body(a), bodyB = Body(b);
+            return !ignored.Contains((a, b)) && !ignored.Contains((b, a))
+                && (bodyA == null || bodyA.detectCollisions) && (bodyB == null || bodyB.detectCollisions)
+                && (bodyA == null || bodyA != bodyB) && a.bounds.Intersects(b.bounds);
+        }
+
+        // The body a collider belongs to: on its object or the nearest parent
+        static Rigidbody Body(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+                if (t.GetComponent<Rigidbody>() != null)
+                    return t.GetComponent<Rigidbody>();
+            return null;
+        }
+
+        static bool Moves(Collider c)
+        {
+            return Body(c) != null && !Body(c).isKinematic;
+        }
+
+        static Vector3 Velocity(Collider c)
+        {
+            return Moves(c) ? Body(c).velocity : Vector3.zero;
+        }
+
+        static void Collide(Collider own, Collider other, bool begins)
+        {
+            Vector3 point = other.bounds.ClosestPoint(own.bounds.center);
+            var collision = new Collision
+            {
+                gameObject = other.gameObject,
+                transform = other.transform,
+                relativeVelocity = Velocity(own) - Velocity(other),
+                contacts = new[] { new ContactPoint { point = point, normal = (own.bounds.center - point).normalized } }
+            };
+            collision.impactForceSum = collision.relativeVelocity;
+            string message = begins ? "OnCollisionEnter" : "OnCollisionStay";
+            Engine.SendToObject(own.gameObject, message, collision);
+            Rigidbody body = Body(own);
+            if (body != null && body.gameObject != own.gameObject)
+                Engine.SendToObject(body.gameObject, message, collision);
+        }
     }
 }
