@@ -102,8 +102,29 @@ public class StartGameOver : MonoBehaviour {
 		}
 	}
 	
+	void Update() {
+		if (!isDone)
+		{
+			counter -= Time.deltaTime;
+			if (counter <= 0)
+			{
+				NextScreen();
+			}
+		}
+		else
+		{
+			blinkCountdown -= Time.deltaTime;
+			if (blinkCountdown <= 0)
+			{
+				blinkCountdown = blinkTime;
+				blinkingThingie.active = !blinkingThingie.active;
+			}
+		}
+	}
+	
 	void OnGUI() {
         GUIScale.Set(Camera.main);
+		fullScreenRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
 		if (currentState == 6)
 		{
 			if (Language.lang == LangValue.Danish)

@@ -49,6 +49,75 @@ public class StartMinigame : MonoBehaviour {
     {
     }
 
+    void Update()
+    {
+        switch (state) {
+            case MiniGameState.Picture1:
+                if (startIconClicked >= 2) {
+                    NextState();
+                } else if (iconCountDown > 0) {
+                    iconCountDown -= Time.deltaTime;
+                    if (iconCountDown <= 0) {
+                        startIconClicked = 0;
+                    }
+                }
+                break;
+            case MiniGameState.Picture2:
+                if (GrowLoadingbar(100)) {
+                    NextState();
+                }
+                break;
+            case MiniGameState.Picture5:
+                GrowLoadingbar(250);
+                break;
+            case MiniGameState.Picture7:
+                GrowLoadingbar(420);
+                break;
+            case MiniGameState.BSODwithWait:
+                BSODCountDown -= Time.deltaTime;
+                if (BSODCountDown <= 0) {
+                    state = MiniGameState.BSODPressAnyKey;
+                }
+                break;
+            case MiniGameState.BSODPressAnyKey:
+                if (Input.anyKeyDown) {
+                    Application.LoadLevel((int)LevelIds.WaitOnLoad2);
+                }
+                break;
+            default:
+                loadingbarWidth = 0;
+                BSODCountDown = 3;
+                break;
+        }
+    }
+
+    // The bar grows by fits and starts, through the LoadingbarState steps; true when it is full
+    private bool GrowLoadingbar(float fullWidth)
+    {
+        loadingbarTimer -= Time.deltaTime;
+        if (loadingbarTimer <= 0) {
+            loadingbarState = (LoadingbarState)(((int)loadingbarState + 1) % 5);
+            loadingbarTimer = 0.5f;
+        }
+
+        switch (loadingbarState) {
+            case LoadingbarState.increasing:
+                loadingbarWidth += 60 * Time.deltaTime;
+                break;
+            case LoadingbarState.jerkForward:
+                loadingbarWidth += 150 * Time.deltaTime;
+                break;
+            case LoadingbarState.jerkBackward:
+                loadingbarWidth -= 60 * Time.deltaTime;
+                break;
+            case LoadingbarState.decreasing:
+                loadingbarWidth -= 20 * Time.deltaTime;
+                break;
+        }
+        loadingbarWidth = Mathf.Min(Mathf.Max(loadingbarWidth, 0), fullWidth);
+        return loadingbarWidth >= fullWidth;
+    }
+
     private void NextState()
     {
         state += 1;
@@ -71,6 +140,7 @@ public class StartMinigame : MonoBehaviour {
 	
     private void OnGUI() {
         GUIScale.Set(Camera.main);
+        fullScreenRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
 		
         if (Language.lang == LangValue.Danish) {
             GUI.DrawTexture(fullScreenRect, backgroundsDK[(int) state]);
@@ -197,7 +267,7 @@ public class StartMinigame : MonoBehaviour {
 
         int faceToShow = -1;
         for (var i = faceChanges.Length-1; i>=0; i--) {
-            if ((int)state >= i) {
+            if ((int)state >= faceChanges[i]) {
                 faceToShow = i;
                 break;
             }

@@ -49,6 +49,10 @@ public class Credits : MonoBehaviour {
 			bbPos = englishBackButtonPosition;
 			bbSize = englishBackButtonSize;
 		}
+		
+		scrollTextureSixe = new Vector2(scroller.width, scroller.height);
+		scrollStartPosition = new Vector2((800 - scroller.width) / 2f, 600);
+		scrollLength = 600 + scroller.height;
 	}
 	
 	// Update is called once per frame

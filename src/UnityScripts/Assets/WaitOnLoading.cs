@@ -49,7 +49,7 @@ public class WaitOnLoading : MonoBehaviour {
 	}
 	
 	public GUIStyle loadingPercentStyle;
-	private Vector2 loadingPercentPosition;
+	public Vector2 loadingPercentPosition;
 	private GUIContent percentElem = new GUIContent();
 	
 	public bool autoProgress;
