@@ -4,24 +4,11 @@ using Xunit;
 // The scripts that wait on the stand-in's plain physics
 public class PhysicsTests
 {
-    static void Play(System.Action level)
-    {
-        Engine.Reset();
-        Engine.Levels[5] = level;
-        Engine.LoadLevel(5);
-        Engine.Frame();
-    }
-
-    static T Find<T>(string name) where T : Component
-    {
-        return Engine.Find(name).GetComponent<T>();
-    }
-
     [Fact]
     public void AnItemInThePickupTriggerIsTheCandidateUntilItLeaves()
     {
-        Play(Scene.Throwing);
-        var stapler = Find<DynamicItem>("Stapler");
+        Play.Level(LevelIds.InGame);
+        var stapler = Play.Find<DynamicItem>("Stapler");
         Engine.Run(0.1f);
         Assert.True(stapler.pickupTint);
         stapler.transform.position = new Vector3(-5, 1, 1);
@@ -30,46 +17,69 @@ public class PhysicsTests
     }
 
     [Fact]
+    public void WithMoreRageTheHeaviestLiftableItemInReachIsTheCandidate()
+    {
+        Play.Level(LevelIds.InGame);
+        ScoreSystem.AddAdrenaline(60);
+        Engine.Run(0.1f);
+        Assert.True(Play.Find<DynamicItem>("Filing Cabinet").pickupTint);
+        Assert.Equal(1, Play.Find<MeshRenderer>("Cabinet Model").material.color.g);
+        Assert.False(Play.Find<DynamicItem>("Stapler").pickupTint);
+    }
+
+    [Fact]
     public void AThrownItemHitsAnotherBothAreDamagedAndTheThrowScores()
     {
-        Play(Scene.Throwing);
+        Play.Level(LevelIds.InGame);
         Engine.Frame();
         Engine.PressButton("Fire1");
         Engine.Frame();
-        Assert.Contains(Engine.Heard, h => h.Clip == "pickup-rage11");
+        Assert.True(Play.Heard("pickup-rage11"));
+        Assert.Equal(Engine.Find("Right Hand").transform, Play.Find<DynamicItem>("Stapler").transform.parent);
         Assert.False(MainCharAnimations.CanThrow());
         Engine.Run(1);
         Assert.True(MainCharAnimations.CanThrow());
         Engine.PressButton("Fire1");
         Engine.Frame();
-        Assert.Contains(Engine.Heard, h => h.Clip == "throw-rage11");
+        Assert.True(Play.Heard("throw-rage11"));
         Engine.Run(1);
-        var stapler = Find<DynamicItem>("Stapler");
-        var monitor = Find<DynamicItem>("Monitor");
+        var stapler = Play.Find<DynamicItem>("Stapler");
+        var monitor = Play.Find<DynamicItem>("Monitor");
         Assert.Null(stapler.transform.parent);
         Assert.InRange(stapler.transform.position.z, 3, 4);
         Engine.Run(3);
         Assert.Contains("Attack ended with 2 affected objects and 0 objects destroyed", string.Join("\n", Engine.Logs));
-        Assert.NotEqual("0", Find<TextMesh>("Score Text").text);
+        Assert.NotEqual("0", Play.Find<TextMesh>("Score Text").text);
         Assert.True(MainCharAnimations.CanPunch());
     }
 
     [Fact]
     public void ASphereZapperTouchingTheCharacterZapsIt()
     {
-        Play(() => { Scene.Fight(); Scene.Zapper(new Vector3(0, 1, 0.5f)); });
-        Engine.Run(0.5f);
+        Play.Level(LevelIds.InGame);
+        var monitor = Play.Find<DynamicItem>("Monitor");
+        monitor.transform.position = new Vector3(0.3f, 1.2f, 1);
+        Engine.PressButton("Fire2");
+        Engine.Run(0.6f);
+        Assert.NotNull(monitor.GetComponentInChildren(typeof(SphereZapper)));
+        Engine.PressButton("Fire1");
+        Engine.Run(0.7f);
+        Assert.True(MainCharAnimations.CanThrow());
         Assert.False(MainCharAnimations.IsGettingZapped());
+        Engine.SetAxis("Vertical", 1);
         Engine.Run(1);
         Assert.True(MainCharAnimations.IsGettingZapped());
-        Assert.Contains(Engine.Heard, h => h.Clip == "zapped1");
+        Assert.True(Play.Heard("zapped1"));
+        Assert.Null(Play.Find<DynamicItem>("Stapler").transform.parent);
+        Assert.True(Play.Drew("zapped-face-1") != null || Play.Drew("zapped-face-2") != null);
+        Assert.False(MainCharAnimations.Instance.Zap(null));
     }
 
     [Fact]
     public void WalkingIntoAFiredPowerUpGainsItsAdrenalineButNotWithinItsIgnoreTime()
     {
-        PowerUpSpawner spawner = null;
-        Play(() => { Scene.Fight(); spawner = Scene.PowerUps(); });
+        Play.Level(LevelIds.InGame);
+        var spawner = Play.Find<PowerUpSpawner>("PowerUpSpawner");
         spawner.spawningSpeed = 0;
         spawner.initialPowerUp.adrenalineValue = 40;
         PowerUpSpawner.SpawnPowerUps(1, new Vector3(0, 1, 1.5f));

@@ -83,8 +83,14 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material;
-        public Material[] materials;
+        public Material[] materials = new Material[0];
+
+        // The first of its materials
+        public Material material
+        {
+            get { return materials.Length > 0 ? materials[0] : null; }
+            set { materials = new[] { value }; }
+        }
     }
 
     public class MeshRenderer : Renderer

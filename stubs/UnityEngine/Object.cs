@@ -62,7 +62,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || !(engine || f.IsPublic))
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || !(engine || f.IsPublic))
                         continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
