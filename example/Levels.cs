@@ -18,6 +18,9 @@ public static class Levels
         Engine.Levels[(int)LevelIds.GameOverFalling] = () => GameOverPictures("falling");
         Engine.Levels[(int)LevelIds.GameOverOutOfRage] = () => GameOverPictures("out-of-rage");
         Engine.Levels[(int)LevelIds.Credits] = Credits;
+        // As a web player, the minigame and the intro stream in while the first levels play
+        Engine.StreamSeconds[(int)LevelIds.Minigame] = 4;
+        Engine.StreamSeconds[(int)LevelIds.IntroAnimation] = 10;
     }
 
     public static T Add<T>(string name, Transform parent = null) where T : Component
@@ -203,7 +206,7 @@ public static class Levels
         credits.closeButtonTexture = Picture("close", 30, 30);
     }
 
-    // The office: the character with its managers, items to smash and walls to crash into
+    // The office: the character with its managers, items to smash, and the floor, desks and walls they land on and crash into
     static void InGame()
     {
         var camera = MainCamera();
@@ -275,6 +278,7 @@ public static class Levels
         Add<ScorePopupSpawner>("ScorePopupSpawner").popupOriginal = popup.transform;
 
         var spawner = Add<PowerUpSpawner>("PowerUpSpawner");
+        spawner.spawningSpeed = 30;
         spawner.initialPowerUp = Add<PowerUp>("PowerUp");
         spawner.initialPowerUp.model = new GameObject("PowerUp Model");
         spawner.initialPowerUp.model.transform.parent = spawner.initialPowerUp.transform;
@@ -315,13 +319,17 @@ public static class Levels
 
     static void Office()
     {
-        Item("Stapler", WeightGroup.Light, new Vector3(-0.5f, 1, 1.2f), 1, 10, 20);
+        Solid("Floor", new Vector3(0, -0.5f, 4), new Vector3(16, 1, 16));
+        Solid("Stapler Desk", new Vector3(-1.05f, 0.375f, 1.2f), new Vector3(1.3f, 0.75f, 0.8f));
+        Item("Stapler", WeightGroup.Light, new Vector3(-0.65f, 1, 1.2f), 1, 10, 20);
 
-        var cabinet = Item("Filing Cabinet", WeightGroup.Medium, new Vector3(0.9f, 1, 0.8f), 20, 100, 200);
+        var cabinet = Item("Filing Cabinet", WeightGroup.Medium, new Vector3(0.9f, 0.65f, 0.8f), 20, 100, 200);
+        cabinet.collider.size = new Vector3(0.5f, 1.3f, 0.5f);
         cabinet.originalModelParts = new[] { Model("Cabinet Model", cabinet.transform).gameObject };
         cabinet.damagedModelParts = new[] { Model("Dented Cabinet", cabinet.transform).gameObject };
 
-        var monitor = Item("Monitor", WeightGroup.Medium, new Vector3(0.2f, 1.1f, 4), 5, 150, 300);
+        Solid("Monitor Desk", new Vector3(0.95f, 0.375f, 2.7f), new Vector3(1.2f, 0.75f, 0.8f));
+        var monitor = Item("Monitor", WeightGroup.Medium, new Vector3(0.55f, 1, 2.5f), 5, 150, 300);
         monitor.isElectric = true;
         var zapper = Add<SphereZapper>("Sphere Zapper");
         zapper.material = new Material();
@@ -334,22 +342,23 @@ public static class Levels
         zapper.sparkEmitterPrefab = Prefab<ParticleEmitter>("Sparks").transform;
         monitor.zapperPrefab = Engine.Prefab(zapper.transform);
 
-        var copier = Item("Copier", WeightGroup.Heavy, new Vector3(-3, 1, 5), 80, 500);
+        var copier = Item("Copier", WeightGroup.Heavy, new Vector3(-3, 0.25f, 5), 80, 500);
         var smash = Prefab<SmashEffect>("Smash");
         smash.gameObject.AddComponent<MeshFilter>();
         smash.gameObject.AddComponent<MeshRenderer>();
         smash.playAtStart = true;
         copier.collisionQuad = smash.transform;
 
-        var window = Item("Window", WeightGroup.Medium, new Vector3(3, 1.5f, 11), 10, 200);
+        Solid("Window Sill", new Vector3(3, 0.5f, 11.4f), new Vector3(1.5f, 1, 0.6f));
+        var window = Item("Window", WeightGroup.Medium, new Vector3(3, 1.25f, 11.3f), 10, 200);
         window.gameObject.AddComponent<MeshRenderer>().material = new Material();
         window.gameObject.AddComponent<Glasspane>().breakSound = Sounds("glass");
         Add<ParticleEmitter>("Glass Shards", window.transform);
 
-        Wall("Wall North", new Vector3(0, 2, 12), new Vector3(16, 4, 0.5f));
-        Wall("Wall South", new Vector3(0, 2, -4), new Vector3(16, 4, 0.5f));
-        Wall("Wall East", new Vector3(8, 2, 4), new Vector3(0.5f, 4, 16));
-        Wall("Wall West", new Vector3(-8, 2, 4), new Vector3(0.5f, 4, 16));
+        Solid("Wall North", new Vector3(0, 2, 12), new Vector3(16, 4, 0.5f));
+        Solid("Wall South", new Vector3(0, 2, -4), new Vector3(16, 4, 0.5f));
+        Solid("Wall East", new Vector3(8, 2, 4), new Vector3(0.5f, 4, 16));
+        Solid("Wall West", new Vector3(-8, 2, 4), new Vector3(0.5f, 4, 16));
 
         var beam = Add<Zapper>("Zapper Beam");
         beam.transform.position = new Vector3(-7, 3, 0);
@@ -372,10 +381,11 @@ public static class Levels
         return item;
     }
 
-    static void Wall(string name, Vector3 position, Vector3 size)
+    // A static box: no rigidbody
+    static void Solid(string name, Vector3 position, Vector3 size)
     {
-        var wall = Add<Collider>(name);
-        wall.transform.position = position;
-        wall.size = size;
+        var solid = Add<Collider>(name);
+        solid.transform.position = position;
+        solid.size = size;
     }
 }

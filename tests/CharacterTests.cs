@@ -66,4 +66,22 @@ public class CharacterTests
         Engine.Run(1.1f);
         Assert.False(trail.IsActive());
     }
+
+    [Fact]
+    public void TheCharacterWalksOnTheFloorUpToTheWallsAndStops()
+    {
+        Play.Level(LevelIds.InGame);
+        Transform character = Engine.Find("Character").transform;
+        Engine.SetAxis("Vertical", 1);
+        Engine.Run(5);
+        Assert.Equal(11.45f, character.position.z, 3);
+        Assert.Equal(0, character.position.y);
+        Engine.SetAxis("Vertical", 0);
+        Engine.SetAxis("Horizontal", 1);
+        Engine.Run(1);
+        Engine.SetAxis("Horizontal", 0);
+        Engine.SetAxis("Vertical", 1);
+        Engine.Run(5);
+        Assert.Equal(-3.45f, character.position.z, 3);
+    }
 }

@@ -13,6 +13,7 @@ public class ExampleTests
         var printed = new StringWriter();
         Console.SetOut(printed);
         Console.SetIn(new StringReader(@"click 250 320   # Dansk
+            wait 4
             key Space
             click 100 120
             click 100 120

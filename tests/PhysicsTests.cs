@@ -42,13 +42,13 @@ public class PhysicsTests
         Engine.PressButton("Fire1");
         Engine.Frame();
         Assert.True(Play.Heard("throw-rage11"));
-        Engine.Run(1);
+        Engine.Run(0.4f);
         var stapler = Play.Find<DynamicItem>("Stapler");
-        var monitor = Play.Find<DynamicItem>("Monitor");
         Assert.Null(stapler.transform.parent);
-        Assert.InRange(stapler.transform.position.z, 3, 4);
+        Assert.InRange(stapler.transform.position.z, 1.5f, 2.5f);
         Engine.Run(3);
-        Assert.Contains("Attack ended with 2 affected objects and 0 objects destroyed", string.Join("\n", Engine.Logs));
+        // the stapler, hit once on the monitor, breaks when it lands
+        Assert.Contains("Attack ended with 2 affected objects and 1 objects destroyed", string.Join("\n", Engine.Logs));
         Assert.NotEqual("0", Play.Find<TextMesh>("Score Text").text);
         Assert.True(MainCharAnimations.CanPunch());
     }
@@ -91,5 +91,54 @@ public class PhysicsTests
         Engine.Run(0.6f);
         Assert.True(ScoreSystem.AdrenalinePoints > 50);
         Assert.False(spawner.initialPowerUp.gameObject.active);
+    }
+
+    [Fact]
+    public void AThrownItemAndAFiredPowerUpFallAndLieOnTheFloorWhereThePowerUpIsPickedUp()
+    {
+        Play.Level(LevelIds.InGame);
+        Transform character = Engine.Find("Character").transform;
+        Engine.PressButton("Fire1");
+        Engine.Run(0.7f);
+        Engine.SetAxis("Horizontal", -1);
+        Engine.Run(0.5f);
+        Engine.SetAxis("Horizontal", 0);
+        Engine.PressButton("Fire1");
+        Engine.Run(1);
+        Transform stapler = Engine.Find("Stapler").transform;
+        Vector3 landed = stapler.position;
+        Assert.Equal(0.25f, landed.y, 3);
+        Assert.True(landed.x < -3);
+
+        Vector3 fired = character.position + character.forward * 2;
+        PowerUpSpawner.SpawnPowerUps(1, fired);
+        Engine.Run(1.5f);
+        Assert.Equal(landed.ToString(), stapler.position.ToString());
+        var powerUp = Play.Find<PowerUp>("PowerUp");
+        Vector3 toIt = powerUp.transform.position - fired;
+        Assert.Equal(0.2f, toIt.y, 3);
+        toIt.y = 0;
+        Assert.True(toIt.magnitude < 2);
+        character.rotation = Quaternion.LookRotation(powerUp.transform.position - character.position);
+        Engine.SetAxis("Vertical", 1);
+        float before = 0;
+        while (powerUp.gameObject.active)
+        {
+            before = ScoreSystem.AdrenalinePoints;
+            Engine.Frame();
+        }
+        Assert.InRange(ScoreSystem.AdrenalinePoints - before, 14.9f, 15);
+    }
+
+    [Fact]
+    public void ItemsRestingOnTheFloorAndDesksStayThereWithoutCrashingIntoThem()
+    {
+        Play.Level(LevelIds.InGame);
+        var items = Engine.Live<DynamicItem>();
+        var before = items.ConvertAll(item => item.transform.position.ToString());
+        Engine.Run(3);
+        Assert.Equal(before, items.ConvertAll(item => item.transform.position.ToString()));
+        Assert.Null(Engine.Find("Smash(Clone)"));
+        Assert.DoesNotContain(Engine.Logs, line => line.StartsWith("Attack ended"));
     }
 }

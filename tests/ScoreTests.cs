@@ -83,15 +83,18 @@ public class ScoreTests
     }
 
     [Fact]
-    public void APunchKnocksALightItemWithoutDamagingIt()
+    public void APunchKnocksALightItemWithoutDamagingItAndItFallsToTheFloor()
     {
         Play.Level(LevelIds.InGame);
         var stapler = Play.Find<DynamicItem>("Stapler");
-        Play.Find<DynamicItem>("Filing Cabinet").transform.position = new Vector3(5, 1, 5);
-        stapler.transform.position = new Vector3(0.3f, 1.2f, 1);
+        Engine.Find("Character").transform.position = new Vector3(0, 0, -3);
+        stapler.transform.position = new Vector3(0.3f, 1.2f, -2);
         Engine.PressButton("Fire2");
-        Engine.Run(3);
-        Assert.True(stapler.transform.position.z > 1.5f);
+        Engine.Run(0.5f);
+        Assert.True(stapler.transform.position.z > -1.5f);
         Assert.Equal("0", Play.Find<TextMesh>("Score Text").text);
+        Engine.Run(1.5f);
+        Assert.Equal(0.25f, stapler.transform.position.y, 3);
+        Assert.InRange(stapler.transform.position.z, 8, 11);
     }
 }

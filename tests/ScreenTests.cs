@@ -5,9 +5,18 @@ using Xunit;
 public class ScreenTests
 {
     [Fact]
-    public void TheLoadingScreenShowsItsDoneMessageOnTheScreenAndAKeyLoadsTheNextLevel()
+    public void TheLoadingScreenShowsTheStreamingThenItsDoneMessageOnTheScreenAndAKeyLoadsTheNextLevel()
     {
         Play.Level(LevelIds.WaitOnLoad, LangValue.Danish);
+        Engine.Run(1);
+        Assert.NotNull(Play.Drew("loading"));
+        Assert.NotNull(Play.Drew("25.50%"));
+        Assert.NotNull(Play.Drew("progress-2"));
+        Engine.Press(KeyCode.Space);
+        Engine.Run(2);
+        Assert.NotNull(Play.Drew("progress-4"));
+        Assert.Equal((int)LevelIds.WaitOnLoad, Application.loadedLevel);
+        Engine.Run(1);
         Assert.NotNull(Play.Drew("done-loading"));
         Rect message = Play.Drew("Tryk på en tast").Rect;
         Assert.True(message.x >= 0 && message.y >= 0 && message.x + message.width <= 800 && message.y + message.height <= 600);

@@ -1,5 +1,5 @@
 // A plain stand-in for Unity's physics, written for this project: not Unity, and not a physics engine.
-// Every collider is an axis-aligned box.
+// Every collider is an axis-aligned box; awake bodies fall, land and rest on the solid ones.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +9,7 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public bool isKinematic;
+        public bool useGravity = true;
         public bool detectCollisions = true;
         Vector3 currentVelocity;
         bool sleeping;
@@ -58,7 +59,30 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public void Move(Vector3 motion) { transform.position += motion; }
+        // Axis by axis, the motion stops at the solid colliders that have no rigidbody (walls, the floor);
+        // bodies are met in Physics.Simulate
+        public void Move(Vector3 motion)
+        {
+            for (int axis = 0; axis < 3; axis++)
+            {
+                Bounds own = bounds;
+                float step = motion[axis];
+                foreach (Collider wall in Engine.Live<Collider>())
+                {
+                    Bounds other = wall.bounds;
+                    if (!Physics.Solid(this, wall) || Physics.Body(wall) != null
+                        || Physics.Depth(own, other, (axis + 1) % 3, out _) <= 0 || Physics.Depth(own, other, (axis + 2) % 3, out _) <= 0)
+                        continue;
+                    if (step > 0 && own.max[axis] <= other.min[axis] + Physics.Skin)
+                        step = Mathf.Max(0, Mathf.Min(step, other.min[axis] - own.max[axis]));
+                    if (step < 0 && own.min[axis] >= other.max[axis] - Physics.Skin)
+                        step = Mathf.Min(0, Mathf.Max(step, other.max[axis] - own.min[axis]));
+                }
+                Vector3 move = Vector3.zero;
+                move[axis] = step;
+                transform.position += move;
+            }
+        }
     }
 
     public struct ContactPoint
@@ -76,6 +100,10 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        // Boxes this near are in contact; deeper than Skin they are pushed apart
+        const float ContactOffset = 0.01f, Friction = 0.6f;
+        internal const float Skin = 0.001f;
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
@@ -106,12 +134,17 @@ namespace UnityEngine
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        // One step: bodies move by their velocity, then overlapping boxes are told of their contacts
+        // One step: awake bodies fall and move by their velocity, overlapping boxes are told of their contacts,
+        // then awake bodies are pushed out of the solid boxes they went into
         internal static void Simulate()
         {
             foreach (Rigidbody body in Engine.Live<Rigidbody>())
                 if (body.gameObject.active && body.Moving)
+                {
+                    if (body.useGravity)
+                        body.velocity += gravity * Time.deltaTime;
                     body.transform.position += body.velocity * Time.deltaTime;
+                }
 
             List<Collider> colliders = Engine.Live<Collider>().FindAll(c => c.gameObject.active);
             var now = new HashSet<(Collider, Collider)>();
@@ -145,18 +178,74 @@ namespace UnityEngine
                     Engine.SendToObject(pair.Item2.gameObject, "OnTriggerExit", pair.Item1);
                 }
             touching = now;
+            foreach (Collider own in colliders)
+                if (Moves(own))
+                    PushOut(own, Body(own));
+        }
+
+        // Along the axis it went in least; its speed into the other box is lost, and on what holds it up it slows by friction
+        static void PushOut(Collider own, Rigidbody body)
+        {
+            foreach (Collider other in Engine.Live<Collider>())
+            {
+                if (!Solid(own, other))
+                    continue;
+                Bounds a = own.bounds, b = other.bounds;
+                int axis = 0;
+                float side = 0, depth = float.MaxValue;
+                for (int i = 0; i < 3; i++)
+                {
+                    float d = Depth(a, b, i, out float s);
+                    if (d < depth) { depth = d; axis = i; side = s; }
+                }
+                if (depth <= Skin)
+                    continue;
+                Vector3 push = Vector3.zero, v = body.velocity;
+                push[axis] = side * depth;
+                body.transform.position += push;
+                if (v[axis] * side < 0)
+                    v[axis] = 0;
+                if (axis == 1 && side > 0)
+                {
+                    Vector3 slide = new Vector3(v.x, 0, v.z);
+                    float slowing = Friction * gravity.magnitude * Time.deltaTime;
+                    v -= slide.magnitude > slowing ? slide.normalized * slowing : slide;
+                }
+                body.velocity = v;
+            }
+        }
+
+        // How far box a is in box b along an axis, and the side it leaves by (+1 or -1)
+        internal static float Depth(Bounds a, Bounds b, int axis, out float side)
+        {
+            float up = b.max[axis] - a.min[axis], down = a.max[axis] - b.min[axis];
+            side = up < down ? 1 : -1;
+            return Mathf.Min(up, down);
+        }
+
+        // Two active colliders, neither a trigger, that may touch
+        internal static bool Solid(Collider a, Collider b)
+        {
+            return a != b && !a.isTrigger && !b.isTrigger && a.gameObject.active && b.gameObject.active && Allowed(a, b);
         }
 
         static bool InContact(Collider a, Collider b)
         {
+            Bounds near = a.bounds;
+            near.size += Vector3.one * (2 * ContactOffset);
+            return Allowed(a, b) && near.Intersects(b.bounds);
+        }
+
+        static bool Allowed(Collider a, Collider b)
+        {
             Rigidbody bodyA = Body(a), bodyB = Body(b);
             return !ignored.Contains((a, b)) && !ignored.Contains((b, a))
                 && (bodyA == null || bodyA.detectCollisions) && (bodyB == null || bodyB.detectCollisions)
-                && (bodyA == null || bodyA != bodyB) && a.bounds.Intersects(b.bounds);
+                && (bodyA == null || bodyA != bodyB);
         }
 
         // The body a collider belongs to: on its object or the nearest parent
-        static Rigidbody Body(Collider c)
+        internal static Rigidbody Body(Collider c)
         {
             for (Transform t = c.transform; t != null; t = t.parent)
                 if (t.GetComponent<Rigidbody>() != null)
@@ -164,9 +253,10 @@ namespace UnityEngine
             return null;
         }
 
+        // An awake body: a sleeping or kinematic one neither moves nor meets what it rests on
         static bool Moves(Collider c)
         {
-            return Body(c) != null && !Body(c).isKinematic;
+            return Body(c) != null && Body(c).Moving;
         }
 
         static Vector3 Velocity(Collider c)

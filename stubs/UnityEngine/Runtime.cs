@@ -48,8 +48,12 @@ namespace UnityEngine
         // The level loads at the end of the frame
         public static void LoadLevel(int index) { Engine.RequestLevel(index); }
 
-        // Nothing streams here: every level is there
-        public static float GetStreamProgressForLevel(int levelIndex) { return 1f; }
+        // The share of the level streamed by the engine clock, in the seconds the host set for it;
+        // a level with none set is all there, as in a standalone player
+        public static float GetStreamProgressForLevel(int levelIndex)
+        {
+            return Engine.StreamSeconds.TryGetValue(levelIndex, out float seconds) ? Mathf.Min(1f, Time.time / seconds) : 1f;
+        }
     }
 
     public static class Debug
