@@ -27,7 +27,10 @@ public static class Levels
     {
         var go = new GameObject(name);
         if (parent != null)
+        {
             go.transform.parent = parent;
+            go.transform.localPosition = Vector3.zero;
+        }
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
@@ -211,9 +214,17 @@ public static class Levels
     {
         var camera = MainCamera();
         SoundManager();
+        var hum = Sounds("office-hum");
+        hum.sounds[0].length = 8;
+        hum.cloneObject = Prefab<AudioSource>("Hum Source").transform;
+        hum.autoStart = hum.isLooping = true;
 
         var score = Add<ScoreSystem>("ScoreSystem");
         score.adrenalineDecreasePerSecond = new float[] { 2, 4, 6 };
+        score.adrenalinePerDamagedObject = score.adrenalinePerDamagedObjectPunch = 5;
+        score.adrenalinePerDestroyedObject = score.adrenalinePerDestroyedObjectPunch = 20;
+        score.batesonTriggerLevels = new[] { 3, 5, 8 };
+        score.batesonPointTriggerLevels = new[] { 100, 300, 600 };
         score.guiCam = Add<Camera>("GUI Camera");
         score.totalScoreTextmesh = Add<TextMesh>("Score Text");
         score.comboPopup = Add<ComboPopup>("ComboPopup");
@@ -265,7 +276,7 @@ public static class Levels
         trigger.size = new Vector3(2, 2, 2);
         interaction.attackOriginal = attack.transform;
         var smoke = Prefab<ParticleStarterEffect>("Smoke");
-        smoke.gameObject.AddComponent<ParticleEmitter>();
+        smoke.gameObject.AddComponent<ParticleEmitter>().emit = false;
         smoke.gameObject.AddComponent<DestroyOnAnimationEnd>().anim = Animated(smoke.gameObject, 2);
         interaction.smokeCloudPrefab = smoke.transform;
         interaction.hitEffects = new[] { HitEffect<RotateEffect>(1), HitEffect<ScaleEffect>(2), HitEffect<EndEffectByTime>(3) };

@@ -48,6 +48,13 @@ public static class Program
             case "level":
                 Engine.LoadLevel(int.Parse(words[1]));
                 break;
+            case "look":
+                foreach (GameObject go in Engine.FindAll(string.Join(" ", words, 1, words.Length - 1)))
+                    Console.WriteLine("  " + Look(go));
+                break;
+            case "powerups":
+                PowerUpSpawner.SpawnPowerUps(int.Parse(words[1]), new Vector3(Number(words[2]), Number(words[3]), Number(words[4])));
+                break;
             case "show":
                 foreach (Drawn drawn in Engine.Drawn)
                     Console.WriteLine("  " + drawn);
@@ -59,6 +66,28 @@ public static class Program
                 Console.WriteLine("unknown command: " + string.Join(" ", words));
                 break;
         }
+    }
+
+    // Where an object is, where it faces (and its top, which shows a spin about that), its scale, and what of it shows
+    static string Look(GameObject go)
+    {
+        Transform t = go.transform;
+        string line = go.name + " at " + t.position + " facing " + t.forward + " up " + t.up + " scale " + t.localScale;
+        Renderer renderer = go.GetComponent<Renderer>();
+        ParticleEmitter emitter = go.GetComponent<ParticleEmitter>();
+        LineRenderer beam = go.GetComponent<LineRenderer>();
+        TrailRenderer trail = go.GetComponent<TrailRenderer>();
+        if (!go.active)
+            line += " inactive";
+        if (renderer != null && !renderer.enabled)
+            line += " hidden";
+        if (emitter != null && emitter.emit)
+            line += " emitting";
+        if (beam != null)
+            line += " line " + beam.positions.Length + " points";
+        if (trail != null)
+            line += " trail " + trail.positionCount + " points";
+        return line;
     }
 
     static float Number(string word)

@@ -1,18 +1,28 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ExampleTests
 {
-    [Fact]
-    public void TypedInputPlaysFromTheLanguageChoiceThroughTheMinigameIntoTheOffice()
+    // What the example prints for the typed input
+    static string Play(string input)
     {
         Engine.Reset();
         TextWriter console = Console.Out;
         var printed = new StringWriter();
         Console.SetOut(printed);
-        Console.SetIn(new StringReader(@"click 250 320   # Dansk
+        Console.SetIn(new StringReader(input));
+        Program.Main();
+        Console.SetOut(console);
+        return printed.ToString();
+    }
+
+    [Fact]
+    public void TypedInputPlaysFromTheLanguageChoiceThroughTheMinigameIntoTheOffice()
+    {
+        string output = Play(@"click 250 320   # Dansk
             wait 4
             key Space
             click 100 120
@@ -33,13 +43,26 @@ public class ExampleTests
             key Space
             wait 8
             button Fire1
-            show"));
-        Program.Main();
-        Console.SetOut(console);
-        string output = printed.ToString();
+            show");
         Assert.Contains("level 5 InGame", output);
         Assert.Contains("sound pickup-rage11 (Character)", output);
         Assert.Contains("text Timer Text: 01:", output);
         Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void ThePowerupsCommandFiresPowerUpsThatFlyAndLand()
+    {
+        string[] lines = Play(@"level 5
+            wait 0.1
+            powerups 3 0 0 -2
+            wait 0.3
+            look PowerUp
+            wait 1.5
+            look PowerUp").Split('\n');
+        var flying = lines.Where(line => line.Contains("PowerUp at") || line.Contains("PowerUp(Clone) at")).Where(line => !line.Contains("inactive")).ToList();
+        Assert.Equal(6, flying.Count);
+        Assert.All(flying.Take(3), line => Assert.DoesNotMatch(@"at \([^,]*, 0\.20,", line));
+        Assert.All(flying.Skip(3), line => Assert.Matches(@"at \([^,]*, 0\.20,", line));
     }
 }

@@ -12,16 +12,16 @@ public class ScoreTests
         ScoreSystem.CommitAttack(10, 0, 10000);
         Assert.Equal("Combo bonus\n28000", Play.Find<TextMesh>("Combo Text").text);
         Assert.Equal("28,000", Play.Find<TextMesh>("Score Text").text);
-        Assert.True(Play.Heard("bateson-rage11"));
-        Assert.False(Play.Heard("points-line1"));
+        Assert.True(Play.Heard("bateson-rage31"));
+        Assert.False(Play.Heard("points-line3"));
         Engine.Run(1);
-        Assert.True(Play.Heard("points-line1"));
+        Assert.True(Play.Heard("points-line3"));
 
         // past the table each hit adds to the last multiplier; a comment or a points line alone plays at once
-        ScoreSystem.CommitAttack(20, 0, 100);
-        Assert.Equal("Combo bonus\n560", Play.Find<TextMesh>("Combo Text").text);
-        Assert.True(Play.Heard("bateson-rage21"));
-        ScoreSystem.CommitAttack(2, 0, 100000);
+        ScoreSystem.CommitAttack(20, 0, 10);
+        Assert.Equal("Combo bonus\n56", Play.Find<TextMesh>("Combo Text").text);
+        Assert.Equal(2, Engine.Heard.Count(h => h.Clip == "bateson-rage31"));
+        ScoreSystem.CommitAttack(2, 0, 300);
         Assert.True(Play.Heard("points-line2"));
     }
 
@@ -96,5 +96,56 @@ public class ScoreTests
         Engine.Run(1.5f);
         Assert.Equal(0.25f, stapler.transform.position.y, 3);
         Assert.InRange(stapler.transform.position.z, 8, 11);
+    }
+
+    [Fact]
+    public void BreakingTwoItemsRaisesTheRageAndAThrowThatHitsSeveralPlaysABatesonComment()
+    {
+        Play.Level(LevelIds.InGame);
+        Engine.PressButton("Fire2");
+        Engine.Run(0.6f);
+        Engine.PressButton("Fire2");
+        Engine.Run(0.6f);
+        Assert.Null(Engine.Find("Filing Cabinet"));
+        Assert.Equal(AdrenalineLevel.Level1, ScoreSystem.CurrentAdrenalineLevel);
+        Engine.PressButton("Fire1");
+        Engine.Run(1);
+        Engine.PressButton("Fire1");
+        Engine.Run(1);
+        Assert.Null(Engine.Find("Stapler"));
+        Assert.True(Play.Heard("rage-first-en2"));
+        Engine.Run(2.5f);
+        Assert.True(Play.Heard("bateson-rage11"));
+        Assert.Equal(2, Engine.Heard.Count(h => h.Clip == "points-line1"));
+    }
+
+    [Fact]
+    public void APlayerWhoSmashesAndPicksUpPowerUpsOutlastsTheCountdownAndTheScoreIsCarried()
+    {
+        Play.Level(LevelIds.InGame);
+        Transform character = Engine.Find("Character").transform;
+        Engine.PressButton("Fire2");
+        Engine.Run(0.6f);
+        Engine.PressButton("Fire2");
+        while (Application.loadedLevel == (int)LevelIds.InGame)
+        {
+            Engine.Frame();
+            if (ScoreSystem.AdrenalinePoints > 30)
+                continue;
+            PowerUpSpawner.SpawnPowerUps(1, new Vector3(0, 0, -2));
+            var powerUp = Engine.Live<PowerUp>().Find(p => p.gameObject.active);
+            Engine.Run(1);
+            Engine.SetAxis("Vertical", 1);
+            while (powerUp.gameObject.active)
+            {
+                character.rotation = Quaternion.LookRotation(powerUp.transform.position - character.position);
+                Engine.Frame();
+            }
+            Engine.SetAxis("Vertical", 0);
+        }
+        Assert.Equal((int)LevelIds.GameOverTimeOut, Application.loadedLevel);
+        Assert.InRange(Time.time, 91, 92);
+        Engine.Run(5);
+        Assert.Equal("525", Play.Find<TextMesh>("Total Score Number").text);
     }
 }

@@ -1,6 +1,7 @@
 // A plain stand-in for Unity's cameras, sound, animation, meshes, lines and effects, written for this project: not Unity.
 // Nothing is rendered or heard: what is played is kept in Engine.Heard, the rest is plain data.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -123,6 +124,19 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time = 5f;
+        // When the trail's points were laid: one each frame the object moved, each gone after time seconds
+        [NonSerialized] readonly List<float> laid = new List<float>();
+        [NonSerialized] Vector3 last;
+
+        public int positionCount { get { return laid.Count; } }
+
+        internal void Lay()
+        {
+            laid.RemoveAll(t => t <= Time.time - time);
+            if ((transform.position - last).sqrMagnitude > 0)
+                laid.Add(Time.time);
+            last = transform.position;
+        }
     }
 
     public class Light : Behaviour
