@@ -54,6 +54,20 @@ public class PhysicsTests
     }
 
     [Fact]
+    public void AThrowWhileWalkingCarriesTheWalkingSpeed()
+    {
+        Play.Level(LevelIds.InGame);
+        var stapler = Play.Find<DynamicItem>("Stapler");
+        Engine.PressButton("Fire1");
+        Engine.Run(0.7f);
+        Engine.SetAxis("Vertical", 1);
+        Engine.PressButton("Fire1");
+        while (stapler.transform.parent != null)
+            Engine.Frame();
+        Assert.Equal(4 + 10, stapler.rigidbody.velocity.z, 3);
+    }
+
+    [Fact]
     public void ASphereZapperTouchingTheCharacterZapsIt()
     {
         Play.Level(LevelIds.InGame);

@@ -116,7 +116,7 @@ public class ScoreTests
         Assert.True(Play.Heard("rage-first-en2"));
         Engine.Run(2.5f);
         Assert.True(Play.Heard("bateson-rage11"));
-        Assert.Equal(2, Engine.Heard.Count(h => h.Clip == "points-line1"));
+        Assert.True(Engine.Heard.FindLastIndex(h => h.Clip == "points-line1") > Engine.Heard.FindIndex(h => h.Clip == "bateson-rage11"));
     }
 
     [Fact]
@@ -146,6 +146,20 @@ public class ScoreTests
         Assert.Equal((int)LevelIds.GameOverTimeOut, Application.loadedLevel);
         Assert.InRange(Time.time, 91, 92);
         Engine.Run(5);
-        Assert.Equal("525", Play.Find<TextMesh>("Total Score Number").text);
+        Assert.Equal("725", Play.Find<TextMesh>("Total Score Number").text);
+    }
+
+    [Fact]
+    public void ASecondPunchWhileTheFirstAttackRunsScoresToo()
+    {
+        Play.Level(LevelIds.InGame);
+        Engine.PressButton("Fire2");
+        Engine.Run(0.6f);
+        Engine.PressButton("Fire2");
+        Engine.Run(3);
+        string logs = string.Join("\n", Engine.Logs);
+        Assert.Contains("Attack ended with 1 affected objects and 1 objects destroyed for a total of 275", logs);
+        Assert.Contains("Attack ended with 0 affected objects and 1 objects destroyed for a total of 200", logs);
+        Assert.Equal("725", Play.Find<TextMesh>("Score Text").text);
     }
 }

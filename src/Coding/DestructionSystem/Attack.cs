@@ -24,7 +24,6 @@ public class Attack : MonoBehaviour {
     }
 	
     void Start() {
-        Initialize();
 	}
 
     public void Initialize()

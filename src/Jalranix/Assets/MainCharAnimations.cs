@@ -95,6 +95,12 @@ public class MainCharAnimations : MonoBehaviour {
 		return CanPunch() || CanThrow();
 	}
 	
+	// A throw carries the walking speed, so the character walks on through it
+	public static bool CanWalk()
+	{
+		return CanMove() || instance.state == MainCharState.Throwing;
+	}
+	
 	// Told by PlayerControl whether the character walks or turns
 	public void SetMovement(bool walking, bool turning)
 	{

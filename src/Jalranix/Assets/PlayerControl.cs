@@ -20,11 +20,10 @@ public class PlayerControl : MonoBehaviour {
 	void Update () {
 		float walk = Input.GetAxis("Vertical");
 		float turn = Input.GetAxis("Horizontal");
-		if(!MainCharAnimations.CanMove())
-		{
+		if(!MainCharAnimations.CanWalk())
 			walk = 0;
+		if(!MainCharAnimations.CanMove())
 			turn = 0;
-		}
 		MainCharAnimations.Instance.SetMovement(walk != 0, turn != 0);
 		
 		if(isWalking != (walk != 0))
