@@ -7,7 +7,7 @@ using Xunit;
 public class ExampleTests
 {
     // What the example prints for the typed input
-    static string Play(string input)
+    static string Printed(string input)
     {
         Engine.Reset();
         TextWriter console = Console.Out;
@@ -22,7 +22,7 @@ public class ExampleTests
     [Fact]
     public void TypedInputPlaysFromTheLanguageChoiceThroughTheMinigameIntoTheOffice()
     {
-        string output = Play(@"click 250 320   # Dansk
+        string output = Printed(@"click 250 320   # Dansk
             wait 4
             key Space
             click 100 120
@@ -53,7 +53,7 @@ public class ExampleTests
     [Fact]
     public void ThePowerupsCommandFiresPowerUpsThatFlyAndLand()
     {
-        string[] lines = Play(@"level 5
+        string[] lines = Printed(@"level 5
             wait 0.1
             powerups 3 0 0 -2
             wait 0.3
