@@ -63,11 +63,12 @@ namespace UnityEngine
         // bodies are met in Physics.Simulate
         public void Move(Vector3 motion)
         {
+            List<Collider> colliders = Engine.Live<Collider>();
             for (int axis = 0; axis < 3; axis++)
             {
                 Bounds own = bounds;
                 float step = motion[axis];
-                foreach (Collider wall in Engine.Live<Collider>())
+                foreach (Collider wall in colliders)
                 {
                     Bounds other = wall.bounds;
                     if (!Physics.Solid(this, wall) || Physics.Body(wall) != null
@@ -180,13 +181,13 @@ namespace UnityEngine
             touching = now;
             foreach (Collider own in colliders)
                 if (Moves(own))
-                    PushOut(own, Body(own));
+                    PushOut(own, Body(own), colliders);
         }
 
         // Along the axis it went in least; its speed into the other box is lost, and on what holds it up it slows by friction
-        static void PushOut(Collider own, Rigidbody body)
+        static void PushOut(Collider own, Rigidbody body, List<Collider> colliders)
         {
-            foreach (Collider other in Engine.Live<Collider>())
+            foreach (Collider other in colliders)
             {
                 if (!Solid(own, other))
                     continue;
