@@ -65,4 +65,31 @@ public class ExampleTests
         Assert.All(flying.Take(3), line => Assert.DoesNotMatch(@"at \([^,]*, 0\.20,", line));
         Assert.All(flying.Skip(3), line => Assert.Matches(@"at \([^,]*, 0\.20,", line));
     }
+
+    [Fact]
+    public void AStaplerThrownLowIntoTheMonitorAndItsDeskAtOnceDamagesTheMonitor()
+    {
+        string output = Printed(@"level 5
+            wait 0.1
+            button Fire2
+            wait 0.5
+            axis Horizontal 1
+            wait 0.1
+            axis Horizontal 0
+            axis Vertical 1
+            wait 0.08
+            axis Vertical 0
+            button Fire2
+            wait 1.5
+            axis Horizontal -1
+            wait 0.1
+            axis Horizontal 0
+            button Fire1
+            wait 0.7
+            button Fire1
+            wait 3
+            look Sphere Zapper");
+        Assert.Contains("Attack ended with 2 affected objects and 1 objects destroyed", output);
+        Assert.Contains("Sphere Zapper(Clone) at", output);
+    }
 }

@@ -149,6 +149,7 @@ namespace UnityEngine
 
             List<Collider> colliders = Engine.Live<Collider>().FindAll(c => c.gameObject.active);
             var now = new HashSet<(Collider, Collider)>();
+            var stopped = new List<Rigidbody>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                     if (InContact(colliders[i], colliders[j]))
@@ -167,11 +168,13 @@ namespace UnityEngine
                     Collide(pair.Item1, pair.Item2, begins);
                     Collide(pair.Item2, pair.Item1, begins);
                     if (begins)
-                        foreach (Rigidbody body in new[] { Body(pair.Item1), Body(pair.Item2) })
-                            if (body != null && body.Moving)
-                                body.velocity = body.angularVelocity = Vector3.zero;
+                        stopped.AddRange(new[] { Body(pair.Item1), Body(pair.Item2) });
                 }
             }
+            // Every contact is told with the speeds the bodies came in with; then those that began stop
+            foreach (Rigidbody body in stopped)
+                if (body != null && body.Moving)
+                    body.velocity = body.angularVelocity = Vector3.zero;
             foreach (var pair in touching)
                 if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
                 {
