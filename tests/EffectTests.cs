@@ -69,6 +69,21 @@ public class EffectTests
     }
 
     [Fact]
+    public void APooledSoundBoundToAnObjectFollowsItAndOutlivesIt()
+    {
+        Play.Level(LevelIds.InGame);
+        var clock = new GameObject("Clock");
+        SoundManager.PlayRandomSound(Levels.Sounds("tick"), clock.transform.position, clock.transform);
+        clock.transform.position = new Vector3(2, 0, 0);
+        Engine.Frame();
+        var source = Engine.Live<AudioSource>().Find(s => s.clip != null && s.clip.name == "tick1");
+        Assert.Equal(clock.transform.position, source.transform.position);
+        Object.Destroy(clock);
+        Engine.Frame();
+        Assert.Equal(40, Engine.FindAll("Pooled Source").Count);
+    }
+
+    [Fact]
     public void TheZapperDrawsJitteringBeamsBetweenItsTwoPoints()
     {
         Play.Level(LevelIds.InGame);

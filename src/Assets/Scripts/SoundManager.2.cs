@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour {
@@ -5,6 +6,8 @@ public class SoundManager : MonoBehaviour {
 	private static SoundManager instance;
 	
 	private AudioSource[] audioSourcePool;
+	// Sources bound to an object follow it: as its children they would be destroyed with it
+	private Dictionary<AudioSource, Transform> boundObjects = new Dictionary<AudioSource, Transform>();
 	public int soundsourcePoolSize = 40;
 	
 	public SoundGroup defaultSoundGroup;
@@ -61,6 +64,11 @@ public class SoundManager : MonoBehaviour {
 				source.transform.parent = soundSourceOriginal.parent;
 				source.gameObject.active = false;
 				source.transform.position = transform.position;
+				boundObjects.Remove(source);
+			}
+			else if (boundObjects.ContainsKey(source) && boundObjects[source] != null)
+			{
+				source.transform.position = boundObjects[source].position;
 			}
 		}
 
@@ -124,7 +132,7 @@ public class SoundManager : MonoBehaviour {
 			source.transform.position = position;
 			if (bindToObject != null)
 			{
-				source.transform.parent = bindToObject;
+				boundObjects[source] = bindToObject;
 			}
 					
 			source.Play();
