@@ -158,8 +158,8 @@ public static class Levels
         MainCamera();
         var gameOver = Add<AudioSource>("StartGameOver").gameObject.AddComponent<StartGameOver>();
         gameOver.audio.clip = new AudioClip("game-over-music", 4);
-        gameOver.backgrounds = Pictures("time-out", 7);
-        gameOver.timeDelays = new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0.5f, 0.5f, 1.5f, 0 };
+        gameOver.backgrounds = Pictures("time-out", 6);
+        gameOver.timeDelays = new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0.5f, 0.5f, 0 };
         gameOver.lastBackground_Danish = Picture("time-out-da");
         gameOver.lastBackground_English = Picture("time-out-en");
         gameOver.totalScoreTextDA = "Samlet score";

@@ -80,6 +80,7 @@ public class ScreenTests
             bool shown = blinking.active;
             Engine.Run(0.5f);
             Assert.NotEqual(shown, blinking.active);
+            Assert.NotNull(Play.Drew("time-out-da"));
             Play.Click(x, 520);
             Assert.Equal(level, Application.loadedLevel);
         }

@@ -125,7 +125,7 @@ public class StartGameOver : MonoBehaviour {
 	void OnGUI() {
         GUIScale.Set(Camera.main);
 		fullScreenRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
-		if (currentState == 6)
+		if (currentState == backgrounds.Length)
 		{
 			if (Language.lang == LangValue.Danish)
 			{
@@ -140,7 +140,7 @@ public class StartGameOver : MonoBehaviour {
 		{
             GUI.DrawTexture(fullScreenRect, backgrounds[currentState]);
 		}
-		else
+		if (isDone)
 		{
 			if (GUI.Button(GUIScale.ScaledRect(retryButtonPosition.x, retryButtonPosition.y, retryButtonSize.x, retryButtonSize.y),"") )
 			{
