@@ -1,248 +1,211 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
 
-public class SoundGroup : MonoBehaviour
-{
-    public float soundMinVolume = 1.0f;
-    public float soundMaxVolume = 1.0f;
-    public float soundMinPanning = 90.0f;
-    public float soundMaxPanning = 90.0f;
-    public float soundMinPitch = 1;
-    public float soundMaxPitch = 1;
-    public float fadeOutTime = 1.0f;
-    public float fadeInTime = 1.0f;
-    public float rolloffFactor = 0.1f;
-    public Transform cloneObject;
-    public AudioClip[] sounds;
-    public float soundMinDistance;
-    public float soundMaxDistance;
-    public bool soundMuted;
-    public bool isLooping = false;
-    public bool fadeOutOnStop = false;
-    public bool fadeInOnStart = false;
-    public bool autoStart = false;
-    public float loopDelayTimeMin = 0;
-    public float loopDelayTimeMax = 0;
+public class SoundManager : MonoBehaviour {
 
-    private bool isFadingOut;
-	private AudioSource currentlyPlaying;
-    private bool firstRunOnFadeOut = true;
-    private float soundPercent = 1;
-    private float currentlyPlayingVolume;
-    private float startFadeOutVolume;
-    private bool isFadingIn;
-    private float endFadeInVolume;
-    private bool hasSetDelay;
-    private float startSoundTime;
-    private float lastTime;
+	private static SoundManager instance;
+	
+	private AudioSource[] audioSourcePool;
+	// Sources bound to an object follow it: as its children they would be destroyed with it
+	private Dictionary<AudioSource, Transform> boundObjects = new Dictionary<AudioSource, Transform>();
+	public int soundsourcePoolSize = 40;
+	
+	public SoundGroup defaultSoundGroup;
+	public SoundGroup zapperSpawnSoundgroup;
+	
+	public Transform soundSourceOriginal;
+	
+	// This sucks, BatesonLines need to be played after the source of points
+	// has stopped playing... This one variable is to make sure only one bates-
+	// on line is set up to be played, if many points sources are used at the
+	// same time.
+	private AudioSource batesonQueueSource;
+	private int batesonNextIndex = -1;
+	private SoundGroup batesonNextSoundGroup;
+	
+	// Use this for initialization
+	void Start () {
+		
+		if (instance != null)
+		{
+			Debug.LogError("Two instances of SoundManager detected");
+			Debug.Break();
+		}
+		else
+		{
+			instance = this;
+		}
+		
+		// Create audioSource pool :
+		audioSourcePool = new AudioSource[soundsourcePoolSize];
+		
+		// Add the soundsource Original
+		audioSourcePool[0] = soundSourceOriginal.GetComponent<AudioSource>();
+		audioSourcePool[0].gameObject.active = false;
+		
+		// Create new sources and parent to the original
+		for (int i = 1; i < soundsourcePoolSize; i++)
+		{
+			Transform newTransform = (Transform)Instantiate(soundSourceOriginal);
+			newTransform.parent = soundSourceOriginal.parent;
+			
+			audioSourcePool[i] = newTransform.GetComponent<AudioSource>();
+			newTransform.gameObject.active = false;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Deactivate non-playing sounds
+		foreach (AudioSource source in audioSourcePool)
+		{
+			if (source.gameObject.active && !source.isPlaying) 
+			{
+				source.transform.parent = soundSourceOriginal.parent;
+				source.gameObject.active = false;
+				source.transform.position = transform.position;
+				boundObjects.Remove(source);
+			}
+			else if (boundObjects.ContainsKey(source) && boundObjects[source] != null)
+			{
+				source.transform.position = boundObjects[source].position;
+			}
+		}
 
-    // Init
-    void Start()
-    {
-        if (autoStart)
-            PlaySound();
-        lastTime = Time.time;
-    }
+		if (batesonQueueSource != null && batesonNextSoundGroup != null)
+		{
+			if (!batesonQueueSource.isPlaying)
+			{
+				batesonQueueSource.clip = batesonNextSoundGroup.sounds[batesonNextIndex];
+				batesonQueueSource.pitch = Random.Range(batesonNextSoundGroup.soundMinPitch, batesonNextSoundGroup.soundMaxPitch);
+				batesonQueueSource.volume = Random.Range(batesonNextSoundGroup.soundMinVolume, batesonNextSoundGroup.soundMaxVolume);
+				
+				batesonQueueSource.Play();
+				
+				batesonNextSoundGroup = null;
+			}
+		}
+	}
+	
+	public static SoundGroup DefaultSoundGroup
+	{
+		get
+		{
+			return instance.defaultSoundGroup;
+		}
+	}
+	
+	public static SoundGroup ZapperSpawnSoundGroup
+	{
+		get
+		{
+			return instance.zapperSpawnSoundgroup;
+		}
+	}
+	
+	private AudioSource GetNextFreeSource()
+	{
+		foreach (AudioSource source in audioSourcePool)
+		{
+			if (!source.gameObject.active)
+			{
+				source.gameObject.active = true;
+				return source;
+			}
+		}
+		
+		Debug.LogError("Too few audiosources in the audiosourcepool!");
+		return null;
+	}
+	
+	private void PlaySound(SoundGroup fromGroup, int index, Vector3 position, Transform bindToObject)
+	{
+		AudioSource source = GetNextFreeSource();
+		
+		if (source != null)
+		{
+			source.clip = fromGroup.sounds[index];
+			source.pitch = Random.Range(fromGroup.soundMinPitch, fromGroup.soundMaxPitch);
+			source.volume = Random.Range(fromGroup.soundMinVolume, fromGroup.soundMaxVolume);
+			source.rolloffFactor = fromGroup.rolloffFactor;
+					
+			source.transform.position = position;
+			if (bindToObject != null)
+			{
+				boundObjects[source] = bindToObject;
+			}
+					
+			source.Play();
+		}
+	}
+	
+	public static void PlayRandomSound(SoundGroup fromGroup, Vector3 position, Transform bindToObject)
+	{
+		Debug.Log("this group is trying to play: "+fromGroup.name);
+		if (fromGroup.sounds.Length == 0) 
+		{
+			Debug.LogError("Tried to play a random sound from empty soundgroup " + 
+				fromGroup.gameObject.name);
+			return;
+		}
+		
+		int index = Random.Range(0, fromGroup.sounds.Length);
+		
+		instance.PlaySound(fromGroup, index, position, bindToObject);
+	}
+	
+	public static void PlayRandomSound(SoundGroup[] fromGroup, Vector3 position, Transform bindToObject)
+	{
+		if (fromGroup.Length == 0) { return; }
+		
+		int indexGroup = Random.Range(0, fromGroup.Length);
+		
+		if (fromGroup[indexGroup].sounds.Length == 0) 
+		{
+			Debug.LogError("Tried to play a random sound from empty soundgroup " + 
+				fromGroup[indexGroup].gameObject.name);
+			return;
+		}
+		
+		int index = Random.Range(0, fromGroup[indexGroup].sounds.Length);
+		
+		instance.PlaySound(fromGroup[indexGroup], index, position, bindToObject);
+	}
+	
+	public static void PlaySpecificSound(SoundGroup fromGroup, int index, Vector3 position, Transform bindToObject)
+	{
+		if (index >= 0 && index < fromGroup.sounds.Length)
+		{
+			instance.PlaySound(fromGroup, index, position, bindToObject);
+		}
+		else 
+		{
+			Debug.LogError("Sound index out of bounds when trying to play sound at index " + 
+				index+" of group "+fromGroup);
+		}
+	}
 
-    void Update()
-    {
-        if (currentlyPlaying != null && !currentlyPlaying.isPlaying)
-        {
-            if (!hasSetDelay)
-            {
-                startSoundTime = loopDelayTimeMin + UnityEngine.Random.value*(loopDelayTimeMax - loopDelayTimeMin) + Time.time;
-                hasSetDelay = true;
-            }
+	// Yea, I need batessound to be played last, so this sucks...
+	public static void PlayBatesonQueued(SoundGroup commentGroup, SoundGroup pointsGroup, int index) {
+		// Both groups need to be set to do anything
+		if (commentGroup == null || commentGroup.sounds.Length == 0) { return; }
+		if (pointsGroup == null || pointsGroup.sounds.Length < index+1) { return; }
 
-            if (startSoundTime <= Time.time)
-            {
-                PlaySound();
-                currentlyPlaying.Play();
-                hasSetDelay = false;
-            }
-        }
-
-        float timeDif = Time.time - lastTime;
-        lastTime = Time.time;
-
-        if (isFadingOut)
-        {
-            if (currentlyPlaying != null)
-            {
-                if (firstRunOnFadeOut)
-                {
-                    startFadeOutVolume = currentlyPlaying.volume;
-                    firstRunOnFadeOut = false;
-                }
-                currentlyPlaying.volume -= timeDif*(1/fadeOutTime)*startFadeOutVolume;
-                if (currentlyPlaying.volume <= 0)
-                {
-                    currentlyPlaying.Stop();
-                    Destroy(currentlyPlaying.gameObject);
-                    currentlyPlaying = null;
-                    isFadingOut = false;
-                    firstRunOnFadeOut = true;
-                }
-            }
-        }
-        else if (isFadingIn)
-        {
-            if (currentlyPlaying != null)
-            {
-                currentlyPlaying.volume += timeDif * (1 / fadeInTime) * endFadeInVolume;
-
-                if (currentlyPlaying.volume >= endFadeInVolume)
-                {
-                    currentlyPlaying.volume = endFadeInVolume;
-                    isFadingIn = false;
-                }
-            }
-        }
-    }
-
-    public void SetVolume(float percent)
-    {
-        if (currentlyPlaying != null && percent == 0.0f)
-        {
-            Destroy(currentlyPlaying.gameObject);
-        }
-        else if ( currentlyPlaying == null && percent != 0.0f )
-        {
-            var camSound = Camera.main.GetComponentInChildren(typeof(AudioSource)) as AudioSource;
-            currentlyPlaying = Instantiate(camSound, Camera.main.transform.position, Camera.main.transform.rotation) as AudioSource;
-            PlaySound();
-        }
-
-        soundPercent = percent;
-
-        if (currentlyPlaying != null && !isFadingIn)
-        {
-            currentlyPlaying.volume = currentlyPlayingVolume*soundPercent;
-        }
-    }
-
-    public void StopSound()
-    {
-        if (!fadeOutOnStop)
-        {
-            if (currentlyPlaying != null)
-            {
-                currentlyPlaying.Stop();
-                Destroy(currentlyPlaying.gameObject);
-                currentlyPlaying = null;
-            }
-        }
-        else
-        {
-            isFadingOut = true;
-        }
-    }
-
-    public void PlaySound()
-    {
-        if (currentlyPlaying == null)
-        {
-            if (sounds != null && !soundMuted)
-            {
-                isFadingOut = false;
-                AudioClip sound = sounds[UnityEngine.Random.Range(0, sounds.Length)];
-                Vector3 audPos = calcPosition(soundMinDistance, soundMaxDistance, soundMinPanning, soundMaxPanning);
-                float vol = calcRndVolume(soundMinVolume, soundMaxVolume);
-                float pit = calcRndPitch(soundMinPitch, soundMaxPitch);
-
-                placeAndPlaySound(sound, null, audPos, vol, pit);
-            }
-        }
-        else
-        {
-            AudioClip sound = sounds[UnityEngine.Random.Range(0, sounds.Length)];
-            Vector3 audPos = calcPosition(soundMinDistance, soundMaxDistance, soundMinPanning, soundMaxPanning);
-            float vol = calcRndVolume(soundMinVolume, soundMaxVolume);
-            float pit = calcRndPitch(soundMinPitch, soundMaxPitch);
-
-            UpdateAudioSourceInfo(sound, currentlyPlaying, audPos, vol, pit, false);
-        }
-    }
-
-    Vector3 calcPosition( float minDistance, float maxDistance, float minPanning, float maxPanning )
-    {
-        Vector3 pos = Camera.main.transform.position;
-        float randomDistance = minDistance + UnityEngine.Random.value*(maxDistance - minDistance);
-        float randomPanning = minPanning + UnityEngine.Random.value*(maxPanning - minPanning);
-        
-        if (Camera.main != null)
-        {
-            Quaternion quat = Quaternion.AngleAxis(randomPanning, Vector3.up);
-            Vector3 dir = quat*(Camera.main.transform.right*-1);
-
-            pos = Camera.main.transform.position + dir*randomDistance;
-        }
-
-        return pos;
-    }
-
-    float calcRndVolume( float minVolume, float maxVolume )
-    {
-        return UnityEngine.Random.value*(maxVolume - minVolume) + minVolume;
-    }
-
-    float calcRndPitch( float p1, float p2 )
-    {
-        return p1 != p2 ? UnityEngine.Random.Range(p1, p2) : p1;
-    }
-
-    void UpdateAudioSourceInfo( AudioClip sound, AudioSource audioSource, Vector3 audPos, float vol, float pit, bool fadein)
-    {
-        if (audioSource != null)
-        {
-            audioSource.clip = sound;
-            audioSource.transform.position = audPos;
-            if (fadein)
-            {
-                audioSource.volume = 0;
-                isFadingIn = true;
-                endFadeInVolume = vol*soundPercent;
-            }
-            else
-            {
-                audioSource.volume = vol*soundPercent;
-            }
-            currentlyPlayingVolume = vol;
-            audioSource.pitch = pit;
-
-        }
-    }
-
-    void placeAndPlaySound(AudioClip sound, AudioSource specificAudioSource, Vector3 audPos, float vol, float pit)
-    {
-        if (specificAudioSource == null)
-        {
-            // Create and play a new voice
-            if (vol > 0.001f)
-            {
-                Transform z = Instantiate(cloneObject, Camera.main.transform.position, Camera.main.transform.rotation) as Transform;
-                z.parent = transform;
-                specificAudioSource = z.GetComponent<AudioSource>();
-
-            }
-
-            if (!isLooping)
-            {
-                if (specificAudioSource)
-                {
-                    Destroy(specificAudioSource.gameObject, sound.length);
-                }
-            }
-            else
-            {
-                currentlyPlaying = specificAudioSource;
-            }
-            
-        }
-
-        UpdateAudioSourceInfo(sound, specificAudioSource, audPos, vol, pit, fadeInOnStart);
-
-
-
-    }
+		// Attach the AudioSource to the main camera - as the comment has
+		// nothing to do with any world-object.
+		if (instance.batesonQueueSource == null) {
+			instance.batesonQueueSource = Camera.main.gameObject.AddComponent<AudioSource>();
+		}
+		
+		// Play the one-time comment
+		AudioSource source = instance.batesonQueueSource;
+		source.clip = commentGroup.sounds[Random.Range(0, commentGroup.sounds.Length)];
+		source.pitch = Random.Range(commentGroup.soundMinPitch, commentGroup.soundMaxPitch);
+		source.volume = Random.Range(commentGroup.soundMinVolume, commentGroup.soundMaxVolume);
+		source.Play();
+		
+		// Set this to play on the next frame (well, when commentlikely stops)
+		instance.batesonNextSoundGroup = pointsGroup;
+		instance.batesonNextIndex = index;
+	}
 }
