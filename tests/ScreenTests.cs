@@ -23,6 +23,14 @@ public class ScreenTests
         Engine.Press(KeyCode.Space);
         Engine.Frame();
         Assert.Equal((int)LevelIds.Minigame, Application.loadedLevel);
+
+        // A loading screen whose target lies two levels on loads that target
+        Play.Load(LevelIds.WaitOnLoad);
+        Play.Find<WaitOnLoading>("WaitOnLoading").targetLevel = LevelIds.WaitOnLoad2;
+        Engine.Run(4.1f);
+        Engine.Press(KeyCode.Space);
+        Engine.Frame();
+        Assert.Equal((int)LevelIds.WaitOnLoad2, Application.loadedLevel);
     }
 
     [Fact]

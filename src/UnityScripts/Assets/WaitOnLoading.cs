@@ -83,7 +83,7 @@ public class WaitOnLoading : MonoBehaviour {
 		{
 			if(Input.anyKeyDown || autoProgress)
 			{
-				Application.LoadLevel(Application.loadedLevel+1);
+				Application.LoadLevel(targetLevelNumber);
 			}
 		}
 	}
