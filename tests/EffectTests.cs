@@ -51,7 +51,7 @@ public class EffectTests
     }
 
     [Fact]
-    public void ASoundGroupLoopsChangesVolumeAndFadesOutWhenStopped()
+    public void ASoundGroupPlaysOnceOrLoopsChangesVolumeAndFadesOutWhenStopped()
     {
         Play.Level(LevelIds.InGame);
         var music = Levels.Sounds("music");
@@ -66,6 +66,11 @@ public class EffectTests
         music.StopSound();
         Engine.Run(1.1f);
         Assert.True(source == null);
+
+        var door = Levels.Sounds("door");
+        door.cloneObject = music.cloneObject;
+        door.PlaySound();
+        Assert.True(Play.Heard("door1"));
     }
 
     [Fact]

@@ -242,6 +242,12 @@ public class SoundGroup : MonoBehaviour
 
         UpdateAudioSourceInfo(sound, specificAudioSource, audPos, vol, pit, fadeInOnStart);
 
+        // A looping voice is played by Update; a single one is played now
+        if (!isLooping && specificAudioSource)
+        {
+            specificAudioSource.Play();
+        }
+
 
 
     }
