@@ -351,7 +351,7 @@ public class DynamicItem : MonoBehaviour
 
         if (collisionQuad != null)
         { 
-			Instantiate(collisionQuad,col.transform.position,Quaternion.FromToRotation(col.transform.position, PlayerControl.PlayerGameObject.transform.position));
+			Instantiate(collisionQuad,col.transform.position,Quaternion.LookRotation(col.transform.position - PlayerControl.PlayerGameObject.transform.position));
         }
     }
 
