@@ -27,6 +27,8 @@ public class ScaleEffect : HitEffect {
         else
         {
             scaleFactor -= Time.deltaTime * scaleSpeed;
+            if (scaleFactor < startScale)
+                scaleUp = true;
         }
         transform.localScale = Vector3.one * scaleFactor;
 	}
