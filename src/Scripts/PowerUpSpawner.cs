@@ -8,6 +8,8 @@ public class PowerUpSpawner : MonoBehaviour {
     public PowerUp initialPowerUp;
     public float spawningSpeed = 40f;
     public bool debug = false;
+    // Half the power-up's height, taken while it is active: an inactive collider has empty bounds
+    private float halfHeight;
 
     static PowerUpSpawner instance;
 
@@ -16,6 +18,7 @@ public class PowerUpSpawner : MonoBehaviour {
         instance = this;
         powerUpPool = new PowerUp[sizeOfPowerupPool];
         powerUpPool[0] = initialPowerUp;
+        halfHeight = initialPowerUp.collider.bounds.extents.y;
         initialPowerUp.gameObject.SetActiveRecursively(false);
 
         for (int i = 1; i < powerUpPool.Length; i++)
@@ -60,7 +63,7 @@ public class PowerUpSpawner : MonoBehaviour {
 
         if (selected != null)
         {
-            Vector3 spawnPoint = where + initialPowerUp.collider.bounds.extents.y * Vector3.up * 1.1f;
+            Vector3 spawnPoint = where + halfHeight * Vector3.up * 1.1f;
             Vector3 direction = Random.insideUnitSphere;
             direction.y = 0;
             direction.Normalize();
