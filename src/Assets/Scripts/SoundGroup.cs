@@ -230,7 +230,7 @@ public class SoundGroup : MonoBehaviour
             {
                 if (specificAudioSource)
                 {
-                    Destroy(specificAudioSource.gameObject, sound.length);
+                    Destroy(specificAudioSource.gameObject, sound.length / pit);
                 }
             }
             else
