@@ -57,6 +57,7 @@ public class SoundManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Deactivate non-playing sounds
+		Transform boundObject;
 		foreach (AudioSource source in audioSourcePool)
 		{
 			if (source.gameObject.active && !source.isPlaying) 
@@ -66,9 +67,9 @@ public class SoundManager : MonoBehaviour {
 				source.transform.position = transform.position;
 				boundObjects.Remove(source);
 			}
-			else if (boundObjects.ContainsKey(source) && boundObjects[source] != null)
+			else if (boundObjects.TryGetValue(source, out boundObject) && boundObject != null)
 			{
-				source.transform.position = boundObjects[source].position;
+				source.transform.position = boundObject.position;
 			}
 		}
 
