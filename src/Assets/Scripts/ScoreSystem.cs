@@ -136,7 +136,7 @@ public class ScoreSystem : MonoBehaviour {
 		if(goEndGame){
 			ZeroRageLifeLeft -= Time.deltaTime;
 			if(ZeroRageLifeLeft <= 0){
-                Application.LoadLevel(8);
+                Application.LoadLevel((int)LevelIds.GameOverOutOfRage);
 			}
 			return;
 		}

@@ -144,12 +144,12 @@ public class StartGameOver : MonoBehaviour {
 		{
 			if (GUI.Button(GUIScale.ScaledRect(retryButtonPosition.x, retryButtonPosition.y, retryButtonSize.x, retryButtonSize.y),"") )
 			{
-				Application.LoadLevel(5);
+				Application.LoadLevel((int)LevelIds.InGame);
 			}
 			
 			if (GUI.Button( GUIScale.ScaledRect(quitButtonPosition.x, quitButtonPosition.y, quitButtonSize.x, quitButtonSize.y),"") )
 			{
-				Application.LoadLevel(9);
+				Application.LoadLevel((int)LevelIds.Credits);
 			}
 		}
 	}

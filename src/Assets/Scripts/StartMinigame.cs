@@ -161,7 +161,7 @@ public class StartMinigame : MonoBehaviour {
 			
                 if(GUI.Button(GUIScale.ScaledRect(actButtonPosition.x, actButtonPosition.y, actButtonSize.x, actButtonSize.y), "", greyStyle) )
                 {
-                    Application.LoadLevel(9);
+                    Application.LoadLevel((int)LevelIds.Credits);
                 }
                 break;
             case MiniGameState.Picture2:

@@ -75,7 +75,7 @@ public class Credits : MonoBehaviour {
 	
 	private void EndCredits()
 	{
-		Application.LoadLevel(2);	
+		Application.LoadLevel((int)LevelIds.Minigame);	
 	}
 	
 	void OnGUI()

@@ -46,7 +46,7 @@ public class GUICountdown : MonoBehaviour {
 			{
 				// Game end
                 ScoreSystem.TransferScore();
-                Application.LoadLevel(6);
+                Application.LoadLevel((int)LevelIds.GameOverTimeOut);
 			}
 		}
         timeLeft -= Time.deltaTime;
