@@ -13,7 +13,7 @@ public class ScoreSystem : MonoBehaviour {
     private AdrenalineLevel currentAdrenalineLevel;
     private float adrenalinePoints;
     private float shownAdrenalinePoints;
-    private float acessToLevel3Count = -1;
+    private float accessToLevel3Count = -1;
     public float CoolDownForRageLevel3 = 7;
     public float[] adrenalineDecreasePerSecond = {10, 10, 10};
     public float[] adrenalinePointsPerRagelevel = {100,100,100};
@@ -161,9 +161,9 @@ public class ScoreSystem : MonoBehaviour {
             shownAdrenalinePoints = Mathf.Max(shownAdrenalinePoints - (timeToDecreaseBy * 10f), adrenalinePoints);
         }
 
-        if (acessToLevel3Count > 0.0f)
+        if (accessToLevel3Count > 0.0f)
         {
-            acessToLevel3Count -= Time.deltaTime;
+            accessToLevel3Count -= Time.deltaTime;
         }
     }
 
@@ -236,7 +236,7 @@ public class ScoreSystem : MonoBehaviour {
 		if(currentAdrenalineLevel == AdrenalineLevel.Level3){
 			return;
 		}
-		if( currentAdrenalineLevel == AdrenalineLevel.Level2 && acessToLevel3Count > 0){
+		if( currentAdrenalineLevel == AdrenalineLevel.Level2 && accessToLevel3Count > 0){
 			if( adrenalinePoints + amount > (adrenalinePointsPerRagelevel[(int)AdrenalineLevel.Level2]-1)){
 				adrenalinePoints = (adrenalinePointsPerRagelevel[(int)AdrenalineLevel.Level2]-1);
 			} else {
@@ -284,7 +284,7 @@ public class ScoreSystem : MonoBehaviour {
         {
             currentAdrenalineLevel = (AdrenalineLevel)((int)currentAdrenalineLevel-1);
             if(currentAdrenalineLevel == AdrenalineLevel.Level2){
-                acessToLevel3Count = CoolDownForRageLevel3;
+                accessToLevel3Count = CoolDownForRageLevel3;
             }
             adrenalinePoints = adrenalinePointsPerRagelevel[(int)currentAdrenalineLevel]*0.9f;
             shownAdrenalinePoints = adrenalinePoints;

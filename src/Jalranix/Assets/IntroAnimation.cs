@@ -11,7 +11,7 @@ public class IntroAnimation : MonoBehaviour {
 	public Camera mainCamera;
 	
 	bool animationstarted = false;
-	float animationCounDown = 1;
+	float animationCountDown = 1;
 	
 	// Use this for initialization
 	void Start () {
@@ -30,10 +30,10 @@ public class IntroAnimation : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(animationCounDown > 0)
+		if(animationCountDown > 0)
 		{
-			animationCounDown -= Time.deltaTime;
-			if(animationCounDown <= 0)
+			animationCountDown -= Time.deltaTime;
+			if(animationCountDown <= 0)
 			{
 				audio.Play();
 				theAnimation.Play();
