@@ -119,9 +119,9 @@ public class PlayerSoundManager : MonoBehaviour
         if (FadingAudioSources.Length > 0)
         {
             GameOverFadeCount -= Time.deltaTime;
-            foreach (AudioSource fAS in FadingAudioSources)
+            foreach (AudioSource fadingSource in FadingAudioSources)
             {
-                fAS.volume = Mathf.Min(fAS.volume, GameOverFadeCount);
+                fadingSource.volume = Mathf.Min(fadingSource.volume, GameOverFadeCount);
             }
         }
 

@@ -220,9 +220,9 @@ public class SoundGroup : MonoBehaviour
             // Create and play a new voice
             if (vol > 0.001f)
             {
-                Transform z = Instantiate(cloneObject, Camera.main.transform.position, Camera.main.transform.rotation) as Transform;
-                z.parent = transform;
-                specificAudioSource = z.GetComponent<AudioSource>();
+                Transform voice = Instantiate(cloneObject, Camera.main.transform.position, Camera.main.transform.rotation) as Transform;
+                voice.parent = transform;
+                specificAudioSource = voice.GetComponent<AudioSource>();
 
             }
 

@@ -87,9 +87,9 @@ public class Attack : MonoBehaviour {
             ScoreSystem.CommitAttack(objectsDamaged, objectsDestroyed, points);
 
             // Tell items to let go of this attack
-            foreach (DynamicItem f in registeredItems)
+            foreach (DynamicItem item in registeredItems)
             {
-                f.UnregisterAttack(this);
+                item.UnregisterAttack(this);
             }
             
             // Deactivate this attack

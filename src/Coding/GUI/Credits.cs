@@ -13,7 +13,7 @@ public class Credits : MonoBehaviour {
 	private Texture2D mask;
 	private Texture2D scroller;
 	private Vector2 scrollStartPosition;
-	private Vector2 scrollTextureSixe;
+	private Vector2 scrollTextureSize;
     private float scrollLength;
 	
 	public float scrollSpeed;
@@ -22,8 +22,8 @@ public class Credits : MonoBehaviour {
 	public Vector2 danishBackButtonSize;
 	public Vector2 englishBackButtonPosition;
 	public Vector2 englishBackButtonSize;
-	private Vector2 bbPos;
-	private Vector2 bbSize;
+	private Vector2 backButtonPosition;
+	private Vector2 backButtonSize;
 	
 	public Vector2 closeButtonPosition;
 	public Vector2 closeButtonSize;		
@@ -38,19 +38,19 @@ public class Credits : MonoBehaviour {
 			bg = backgroundDanish;
 			mask = maskDanish;
 			scroller = scrollingDanish;
-			bbPos = danishBackButtonPosition;
-			bbSize = danishBackButtonSize;
+			backButtonPosition = danishBackButtonPosition;
+			backButtonSize = danishBackButtonSize;
 		}
 		else
 		{
 			bg = backgroundEnglish;
 			mask = maskEnglish;
 			scroller = scrollingEnglish;
-			bbPos = englishBackButtonPosition;
-			bbSize = englishBackButtonSize;
+			backButtonPosition = englishBackButtonPosition;
+			backButtonSize = englishBackButtonSize;
 		}
 		
-		scrollTextureSixe = new Vector2(scroller.width, scroller.height);
+		scrollTextureSize = new Vector2(scroller.width, scroller.height);
 		scrollStartPosition = new Vector2((800 - scroller.width) / 2f, 600);
 		scrollLength = 600 + scroller.height;
 	}
@@ -80,24 +80,24 @@ public class Credits : MonoBehaviour {
 	
 	void OnGUI()
 	{
-		Rect scrn = new Rect(0,0,Camera.main.pixelWidth, Camera.main.pixelHeight);
+		Rect screenRect = new Rect(0,0,Camera.main.pixelWidth, Camera.main.pixelHeight);
 		
-		GUI.DrawTexture(scrn, bg);
+		GUI.DrawTexture(screenRect, bg);
 		
 		Rect scroll = new Rect(
 			GUIScale.X * scrollStartPosition.x,
 			GUIScale.Y * scrollStartPosition.y - scrollOffset,
-			GUIScale.X * scrollTextureSixe.x,
-			GUIScale.Y * scrollTextureSixe.y
+			GUIScale.X * scrollTextureSize.x,
+			GUIScale.Y * scrollTextureSize.y
 		);
 		
 		GUI.DrawTexture(scroll, scroller);
 				
-		GUI.DrawTexture(scrn, mask);
+		GUI.DrawTexture(screenRect, mask);
 		
 		if(
 			GUI.Button(
-				GUIScale.ScaledRect(bbPos.x, bbPos.y, bbSize.x, bbSize.y)
+				GUIScale.ScaledRect(backButtonPosition.x, backButtonPosition.y, backButtonSize.x, backButtonSize.y)
 			, "")
 		)
 		{

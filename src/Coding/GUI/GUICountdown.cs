@@ -53,8 +53,8 @@ public class GUICountdown : MonoBehaviour {
         minutes = Mathf.FloorToInt(timeLeft / 60);
         seconds = Mathf.FloorToInt(timeLeft % 60F);
 		
-		float secsCoutGo = countdownInSeconds - timeLeft;
-		while(currentInstruction < instructions_triggerOnSeconds.Length && instructions_triggerOnSeconds[currentInstruction] <= secsCoutGo)
+		float secondsPassed = countdownInSeconds - timeLeft;
+		while(currentInstruction < instructions_triggerOnSeconds.Length && instructions_triggerOnSeconds[currentInstruction] <= secondsPassed)
 		{
 			if(Language.lang == LangValue.Danish)
 			{

@@ -341,11 +341,11 @@ public class InteractionSystem : MonoBehaviour {
 			realHitCounter++;
 			
 			//Calculate force
-			Vector3 closestPoint = item.transform.position - (basePoint);
-			closestPoint.y = 0;
-			closestPoint.Normalize();
-			closestPoint.y = 0.5f;
-			item.rigidbody.velocity += closestPoint * PunchForce[ScoreSystem.RageLevelNumber] / item.rigidbody.mass;
+			Vector3 pushDirection = item.transform.position - basePoint;
+			pushDirection.y = 0;
+			pushDirection.Normalize();
+			pushDirection.y = 0.5f;
+			item.rigidbody.velocity += pushDirection * PunchForce[ScoreSystem.RageLevelNumber] / item.rigidbody.mass;
 		
 			
 			if(item.TakesDamageFromPunch())

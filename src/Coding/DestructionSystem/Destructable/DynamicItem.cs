@@ -252,11 +252,11 @@ public class DynamicItem : MonoBehaviour
 	
 	private void SpawnZapper(Vector3 position, bool attach)
 	{
-		Transform sphy = (Transform)Instantiate(zapperPrefab, position, Quaternion.identity);
-		zapper = sphy.GetComponent<SphereZapper>();
+		Transform zapperTransform = (Transform)Instantiate(zapperPrefab, position, Quaternion.identity);
+		zapper = zapperTransform.GetComponent<SphereZapper>();
 		if (attach)
 		{
-			sphy.parent = transform;
+			zapperTransform.parent = transform;
 			zapper.attachedItem = this;
 		}
 	}
