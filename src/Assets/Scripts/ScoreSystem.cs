@@ -394,7 +394,7 @@ public class ScoreSystem : MonoBehaviour {
 
         float finalPoints = points * multiplier;
 
-        instance.comboPopup.ShowScore(((int)objectsDamaged + (int)objectsDestroyed) + "xHit", (int)finalPoints);
+        instance.comboPopup.ShowScore((objectsDamaged + objectsDestroyed) + "xHit", (int)finalPoints);
 
         AddScore(finalPoints);
         PlayerSoundManager.PointCollected();
