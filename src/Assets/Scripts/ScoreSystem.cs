@@ -142,8 +142,7 @@ public class ScoreSystem : MonoBehaviour {
 		}
         GUIScale.Set(guiCam);
 
-        float dt = Time.deltaTime;
-        float timeToDecreaseBy = dt * adrenalineDecreasePerSecond[(int)currentAdrenalineLevel];
+        float timeToDecreaseBy = Time.deltaTime * adrenalineDecreasePerSecond[(int)currentAdrenalineLevel];
         adrenalinePoints = Mathf.Max(adrenalinePoints - timeToDecreaseBy, 0.0f);
         if (adrenalinePoints <= 0.0f)
         {
@@ -328,39 +327,31 @@ public class ScoreSystem : MonoBehaviour {
             float labelX = 50 * GUIScale.X;
             float labelHeight = 20 * GUIScale.Y;
 
-            Rect rect1 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect1, "Press shift to add 5 adrenaline and Space to hit something");
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "Press shift to add 5 adrenaline and Space to hit something");
             y += labelHeight;
 
-            Rect rect2 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect2, "AdrenalineLevel: " + currentAdrenalineLevel);
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "AdrenalineLevel: " + currentAdrenalineLevel);
             y += labelHeight;
 
-            Rect rect3 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect3, "AdrenalinePoints: " + adrenalinePoints);
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "AdrenalinePoints: " + adrenalinePoints);
             y += labelHeight;
 
-            Rect rect4 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect4, "AdrenalineDecayDelay: " + adrenalineDecayDelay);
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "AdrenalineDecayDelay: " + adrenalineDecayDelay);
             y += labelHeight;
 
-            Rect rect5 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect5, "Total score: " + totalScore);
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "Total score: " + totalScore);
             y += labelHeight;
 
-            Rect rect6 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect6, "AdrenalineLevel: " + (int)currentAdrenalineLevel);
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "AdrenalineLevel: " + (int)currentAdrenalineLevel);
             y += labelHeight;
             y += labelHeight;
 
-            Rect rect7 = new Rect(labelX, y + labelHeight, 400, labelHeight);
-            GUI.Label(rect7, "Messages:");
+            GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), "Messages:");
             y += labelHeight;
 
             foreach (string message in debugMessages)
             {
-                Rect rect = new Rect(labelX, y + labelHeight, 400, labelHeight);
-                GUI.Label(rect, message);
+                GUI.Label(new Rect(labelX, y + labelHeight, 400, labelHeight), message);
                 y += labelHeight;
             }
         }

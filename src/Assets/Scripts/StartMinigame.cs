@@ -274,8 +274,7 @@ public class StartMinigame : MonoBehaviour {
         }
 
         if(faceToShow >= 0) {
-            Rect reducedRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
-            GUI.DrawTexture(reducedRect, faceOverlays[faceToShow]);
+            GUI.DrawTexture(new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight), faceOverlays[faceToShow]);
         }
 
 

@@ -18,7 +18,6 @@ public class FixedCameraFollow : MonoBehaviour
     // Update is called once per frame
     void LateUpdate ()
     {
-        Vector3 worldPosition = (followObject.position - toObject);
-        transform.position = worldPosition;
+        transform.position = followObject.position - toObject;
     }
 }

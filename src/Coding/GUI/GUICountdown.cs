@@ -72,8 +72,7 @@ public class GUICountdown : MonoBehaviour {
         }
         if (!gameOver)
         {
-            string timer_string = string.Format("{0:00}", minutes) + ":" + string.Format("{0:00}", seconds);
-            timerTextmesh.text = timer_string;
+            timerTextmesh.text = string.Format("{0:00}", minutes) + ":" + string.Format("{0:00}", seconds);
         }
         else
         {

@@ -37,7 +37,6 @@ public class GUIScale : MonoBehaviour {
 	public static Rect ScaledRect(float left, float top, float width, float height) {
 		if (left < 0) left = left + 800;
 		if (top < 0) top = top + 600;
-		Rect answer = new Rect(left*X, top*Y,width*X,height*Y);
-		return answer;
+		return new Rect(left*X, top*Y,width*X,height*Y);
 	}
 }

@@ -37,12 +37,10 @@ public class GameOverHandler : MonoBehaviour {
 	void OnGUI()
 	{
 		if(Language.lang == LangValue.Danish){
-		Rect tempRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
-		GUI.DrawTexture(tempRect, imagesDA[currentIndex]);
+		GUI.DrawTexture(new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight), imagesDA[currentIndex]);
 		
 		}else{
-		Rect tempRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
-		GUI.DrawTexture(tempRect, imagesEN[currentIndex]); 
+		GUI.DrawTexture(new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight), imagesEN[currentIndex]); 
 		}
 		
 		if(currentIndex == times.Length-1)

@@ -166,8 +166,7 @@ public class InteractionSystem : MonoBehaviour {
 			}
 
 			//ignore Player		
-			Collider[] itemsColliders = pickupItem.GetComponentsInChildren<Collider>();
-			foreach(Collider col in itemsColliders)
+			foreach(Collider col in pickupItem.GetComponentsInChildren<Collider>())
 			{
 				Physics.IgnoreCollision(PlayerControl.PlayerGameObject.collider, col);
 			}
@@ -411,8 +410,7 @@ public class InteractionSystem : MonoBehaviour {
 		
 		if(item != null)
 		{
-			Collider[] itemsColliders = item.GetComponentsInChildren<Collider>();
-			foreach(Collider tempCol in itemsColliders)
+			foreach(Collider tempCol in item.GetComponentsInChildren<Collider>())
 			{
 				if(pickupColliders.Contains(tempCol))
 					return;

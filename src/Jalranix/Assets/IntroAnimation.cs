@@ -52,8 +52,7 @@ public class IntroAnimation : MonoBehaviour {
 	{
 		if(showSplash)
 		{
-			Rect tempRect = new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight);
-			GUI.DrawTexture(tempRect, splashScreen);
+			GUI.DrawTexture(new Rect(0, 0, Camera.main.pixelWidth, Camera.main.pixelHeight), splashScreen);
 		}
 	}
 }

@@ -22,15 +22,13 @@ public class ScorePopupSpawner : MonoBehaviour {
 	{
 		Transform inst = (Transform)Instantiate(instance.popupOriginal);
 		
-		ScorePopup instScore = inst.GetComponent<ScorePopup>();
-		instScore.PlayIt(targetItem, text);
+		inst.GetComponent<ScorePopup>().PlayIt(targetItem, text);
 	}
 	
 	public static void PlaceAndShow(Vector3 position, string itemName, string totalPoints)
 	{
 		Transform inst = (Transform)Instantiate(instance.popupOriginal);
 		inst.parent = null;
-		ScorePopup instScore = inst.GetComponent<ScorePopup>();
-		instScore.PlayIt(position, itemName, totalPoints);
+		inst.GetComponent<ScorePopup>().PlayIt(position, itemName, totalPoints);
 	}
 }

@@ -181,8 +181,7 @@ public class DynamicItem : MonoBehaviour
             {
                 foreach (GameObject g in originalModelParts)
                 {
-                    Renderer[] renderers = g.GetComponentsInChildren<Renderer>();
-                    foreach(Renderer r in renderers)
+                    foreach(Renderer r in g.GetComponentsInChildren<Renderer>())
                     	r.enabled = false;
                 }
 
@@ -310,8 +309,7 @@ public class DynamicItem : MonoBehaviour
     {
         if(soundTimeout <= 0)
         {
-            Vector3 myVel = rigidbody.velocity;
-            if(myVel.sqrMagnitude + rigidbody.angularVelocity.sqrMagnitude > 0.1f)
+            if(rigidbody.velocity.sqrMagnitude + rigidbody.angularVelocity.sqrMagnitude > 0.1f)
             {
                 if(col.gameObject.GetComponent<CharacterController>() == null)
                 {
