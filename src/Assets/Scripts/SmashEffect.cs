@@ -66,7 +66,6 @@ public class SmashEffect : MonoBehaviour {
     public void PlayIt()
     {
         isPlaying = true;
-        currentRepeats = repeats;
         currentScale = startingScale;
         meshRenderer.enabled = true;
         currentRepeats = 0;
