@@ -27,7 +27,7 @@ public class StartMinigame : MonoBehaviour {
     public int startIconClicked = 0;
     public float iconCountDown = 0;
 
-    // state 15 stuff
+    // loading bar stuff
     private float loadingbarWidth = 0;
     private LoadingbarState loadingbarState = LoadingbarState.increasing;
     
