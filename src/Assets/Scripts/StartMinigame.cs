@@ -156,10 +156,10 @@ public class StartMinigame : MonoBehaviour {
                     iconCountDown = 0.5f;
                 }
 
-                var actButtonPosition = (Language.lang == LangValue.Danish) ? creditButtonPositionDK : creditButtonPosition;
-	            var actButtonSize = (Language.lang == LangValue.Danish) ? creditButtonSizeDK : creditButtonSize;
+                var creditPosition = (Language.lang == LangValue.Danish) ? creditButtonPositionDK : creditButtonPosition;
+	            var creditSize = (Language.lang == LangValue.Danish) ? creditButtonSizeDK : creditButtonSize;
 			
-                if(GUI.Button(GUIScale.ScaledRect(actButtonPosition.x, actButtonPosition.y, actButtonSize.x, actButtonSize.y), "", greyStyle) )
+                if(GUI.Button(GUIScale.ScaledRect(creditPosition.x, creditPosition.y, creditSize.x, creditSize.y), "", greyStyle) )
                 {
                     Application.LoadLevel((int)LevelIds.Credits);
                 }

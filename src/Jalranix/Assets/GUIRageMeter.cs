@@ -37,10 +37,10 @@ public class GUIRageMeter : MonoBehaviour {
 	private float currentRagePointsPct;
 	private bool isGettingZapped;
 
-	float zapperFlasherCounter;
-	float zapperFlasherCounter2;
-	bool zapperGoesUp = true;
-	bool zapperGoesUp2 = true;
+	float zapperBarFlasherCounter;
+	float zapperFaceFlasherCounter;
+	bool zapperBarGoesUp = true;
+	bool zapperFaceGoesUp = true;
 	
 	// Use this for initialization
 	void Start () {
@@ -56,23 +56,23 @@ public class GUIRageMeter : MonoBehaviour {
 		currentRagePointsPct = ScoreSystem.RageMeterValue;
 		isGettingZapped = MainCharAnimations.IsGettingZapped();
 		
-		if(zapperFlasherCounter < 0)
-				zapperGoesUp = true;
-			if(zapperFlasherCounter > 0.06f)
-				zapperGoesUp = false;
-			if(zapperFlasherCounter2 < 0)
-				zapperGoesUp2 = true;
-			if(zapperFlasherCounter2 > 0.08f)
-				zapperGoesUp2 = false;
+		if(zapperBarFlasherCounter < 0)
+				zapperBarGoesUp = true;
+			if(zapperBarFlasherCounter > 0.06f)
+				zapperBarGoesUp = false;
+			if(zapperFaceFlasherCounter < 0)
+				zapperFaceGoesUp = true;
+			if(zapperFaceFlasherCounter > 0.08f)
+				zapperFaceGoesUp = false;
 			
-			if(zapperGoesUp)
-				zapperFlasherCounter += Time.deltaTime;
+			if(zapperBarGoesUp)
+				zapperBarFlasherCounter += Time.deltaTime;
 			else
-				zapperFlasherCounter -= Time.deltaTime;
-			if(zapperGoesUp2)
-				zapperFlasherCounter2 += Time.deltaTime;
+				zapperBarFlasherCounter -= Time.deltaTime;
+			if(zapperFaceGoesUp)
+				zapperFaceFlasherCounter += Time.deltaTime;
 			else
-				zapperFlasherCounter2 -= Time.deltaTime;
+				zapperFaceFlasherCounter -= Time.deltaTime;
 	}
 	
 	void OnGUI () {
@@ -85,7 +85,7 @@ public class GUIRageMeter : MonoBehaviour {
 			GUI.DrawTexture(GUIScale.ScaledRect(newX, newY, width_face, height_face), faceLevels[currentRageLevel]);
 		else
 		{
-			if(zapperGoesUp2)
+			if(zapperFaceGoesUp)
 				GUI.DrawTexture(GUIScale.ScaledRect(newX, newY, width_face, height_face), ZapperFace[0]);
 			else
 				GUI.DrawTexture(GUIScale.ScaledRect(newX, newY, width_face, height_face), ZapperFace[1]);
@@ -106,7 +106,7 @@ public class GUIRageMeter : MonoBehaviour {
 		newY = yOffset + height_top + verticalSpan + height_bottom - (height_meterbar + meterBarOffset);
 		for(int i = 1; i <= numberOfMeterBarsToRender; ++i)
 		{
-			if(isGettingZapped && zapperGoesUp)
+			if(isGettingZapped && zapperBarGoesUp)
 			{
 				GUI.DrawTexture(GUIScale.ScaledRect(newX, newY - (i * (height_meterbar + meterBarOffset)), width_meterbar, height_meterbar), ZapperBar);
 			}
