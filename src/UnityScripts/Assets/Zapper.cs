@@ -90,7 +90,7 @@ public class Zapper : MonoBehaviour {
 		
 		Vector3 delta = endPoint-this.transform.position;
 		beamLength = delta.magnitude;
-		segmentLength = delta.magnitude / (vertexCount-1);
+		segmentLength = beamLength / (vertexCount-1);
 		this.transform.rotation = Quaternion.LookRotation(delta);
 		
 		foreach(LineRenderer beam in beams)
